@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExitPopup : MonoBehaviour 
+{
+	private void Exit()
+	{
+		SendMessageUpwards("ExitGame");
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class MenuCamera : MonoBehaviour 
+{
+	public static MenuCamera instance;
+	
+	public float camSpeed;
+	public UISprite fadeSprite;
+
+	private Vector3 vec;
+	private Transform target;
+	
+	private void Awake()
+	{
+		instance = this;
+	}
+	
+	private void LateUpdate()
+	{
+		fadeSprite.alpha = Mathf.MoveTowards(fadeSprite.alpha, 0, 1 * Time.deltaTime);
+		
+		if (target != null)
+		{
+			transform.position = Vector3.Lerp(transform.position, target.position, camSpeed * Time.deltaTime);
+			transform.rotation = Quaternion.Lerp(transform.rotation, target.rotation, camSpeed * Time.deltaTime);
+		}
+	}
+	
+	public void SetTarget(Transform position)
+	{
+		target = position;
+	}
+	
+	public void SetTargetNow(Transform position)
+	{
+		fadeSprite.alpha = 1;
+		target = position;
+		transform.position = target.position;
+		transform.rotation = target.rotation;
+	}
+}

@@ -1,0 +1,27 @@
+/*
+ * Pulses a sprite's alpha from real time, so it keeps blinking while game time is paused.
+ */
+using UnityEngine;
+
+public class SpriteBlink : MonoBehaviour
+{
+	public float rate;
+
+	public float offset;
+
+	private float timer;
+
+	private UISprite sprite;
+
+	private void Start()
+	{
+		sprite = GetComponent<UISprite>();
+	}
+
+	private void Update()
+	{
+		// A full pulse lasts 2/rate seconds, and offset shifts its phase.
+		timer = rate * Time.realtimeSinceStartup + offset;
+		sprite.alpha = 0.5f + Mathf.Cos(timer * 3.1415f);
+	}
+}

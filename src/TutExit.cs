@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutExit : MonoBehaviour
+{
+    void Exit()
+    {
+        SendMessageUpwards("SkipTutorial");
+    }
+}
