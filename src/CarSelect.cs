@@ -33,42 +33,42 @@ public class CarSelect : MonoBehaviour
 	private void Select1()
 	{
 		CarContainer.instance.currCar = 0;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 	
 	private void Select2()
 	{
 		CarContainer.instance.currCar = 1;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 	
 	private void Select3()
 	{
 		CarContainer.instance.currCar = 2;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 	
 	private void Select4()
 	{
 		CarContainer.instance.currCar = 3;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 	
 	private void Select5()
 	{
 		CarContainer.instance.currCar = 4;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 	
 	private void Select6()
 	{
 		CarContainer.instance.currCar = 5;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 	
 	private void Select7()
 	{
 		CarContainer.instance.currCar = 6;
-		SendMessageUpwards("SetActive", SmartManager.Screens.Garage);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Car);
 	}
 }

@@ -118,7 +118,7 @@ public class Garage : MonoBehaviour
 	
 	private void Modify()
 	{
-		SendMessageUpwards("SwapActive", SmartManager.Screens.ModifyCar);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.ModifyCar);
 	}
 	
 	#region popups

@@ -66,19 +66,19 @@ public class Upgrades : MonoBehaviour
     void Boosts()
     {
 
-        SendMessageUpwards("SwapActive", GameInterface.State.Boosts);
+        SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Boosts);
     }
 
     void Bank()
     {
 
-        SendMessageUpwards("SwapActive", GameInterface.State.Bank);
+        SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Bank);
     }
 
     void Unlocks()
     {
 
-        SendMessageUpwards("SwapActive", GameInterface.State.Unlockables);
+        SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Unlockables);
     }
 
     void Buy1()
