@@ -27,6 +27,11 @@ namespace UnityEngine {
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Copy(original, position, rotation); }
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj, t); }
+		/// <summary>Every live component of that type on an active object.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			return PlayerLoop.objects.Where(g => !g.destroyed && !g.asset && g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+		}
+		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
 			if (go != null) go.transform.root.gameObject.keep = true;
@@ -246,6 +251,10 @@ namespace UnityEngine {
 			MethodInfo m = Find(b.GetType(), name);
 			if (m == null) return null;
 			ParameterInfo[] ps = m.GetParameters();
+			if (ps.Length == 1 && value == null) {
+				Debug.Log("Failed to call function " + name + " of class " + b.GetType().Name + ": it requires a parameter");
+				return null;
+			}
 			object[] args = ps.Length == 0 ? new object[0] : new object[] { Arg(ps[0].ParameterType, value) };
 			object r;
 			try {
