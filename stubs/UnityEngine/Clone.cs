@@ -55,7 +55,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (script && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsInitOnly) continue;
+					if (f.IsInitOnly || f.IsNotSerialized) continue;
 					f.SetValue(to, Value(f.GetValue(from), map));
 				}
 			}

@@ -68,6 +68,8 @@ namespace UnityEngine {
 			foreach (GameObject g in objects.ToList())
 				if (!g.asset && !g.destroyed && !g.transform.root.gameObject.keep && g.transform.parent == null) DestroyNow(g);
 			destroys.RemoveAll(d => d.Key.destroyed);
+			HashSet<GameObject> kept = new HashSet<GameObject>(Resources.prefabs.Values.SelectMany(p => p.transform.Tree()));
+			objects.RemoveAll(g => g.asset && !kept.Contains(g));
 			int index = scenes.FindIndex(s => s.Key == name);
 			loadedLevel = index;
 			loadedLevelName = name;
