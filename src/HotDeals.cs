@@ -13,6 +13,9 @@ public class HotDeals : MonoBehaviour
 	
 	void OnEnable () 
 	{	
+		levels[0] = PlayerPrefs.GetInt("power1Amount", 0);
+		levels[1] = PlayerPrefs.GetInt("power2Amount", 0);
+		levels[2] = PlayerPrefs.GetInt("power3Amount", 0);
 		revivePrice.text = BillingManager.instance.price["revive_bonus"];
 		coinsSmallPrice.text = BillingManager.instance.price["coins_small_bonus"];
 		coinsBigPrice.text = BillingManager.instance.price["coins_big_bonus"];
