@@ -178,12 +178,11 @@ namespace UnityEngine {
 
 	/// <summary>Downloads with HttpClient in the background; error is set when it fails.</summary>
 	public class WWW {
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly System.Threading.Tasks.Task<byte[]> task;
 		public string url;
 		public WWW(string url) {
 			this.url = url;
-			task = client.GetByteArrayAsync(url);
+			task = new HttpClient { Timeout = TimeSpan.FromSeconds(10) }.GetByteArrayAsync(url);
 		}
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return task.IsFaulted || task.IsCanceled ? (task.Exception != null ? task.Exception.GetBaseException().Message : "canceled") : null; } }
