@@ -89,6 +89,7 @@ public static partial class Scenes {
 		Build.Fill(m);
 		m.NewCarParticle.SetActive(false);
 		m.camPoints = Build.Objs("mainCam", 7, p).ConvertAll(g => g.transform);
+		foreach (GameObject g in new[] { m.DailyReward, m.NewsPopup, m.DemoPopup, m.BannerObj }) g.AddComponent<CloseButton>();
 	}
 
 	static void MissionsPanel(GameObject p) {
@@ -107,6 +108,8 @@ public static partial class Scenes {
 		next.nextPopup = m.UnlockPopup;
 		next.label = Build.Label("unlockLabel", m.UnlockPopup);
 		next.sprite = Build.Add<UISprite>("unlockSprite", m.UnlockPopup);
+		m.NextRankPopup.AddComponent<CloseButton>();
+		m.UnlockPopup.AddComponent<CloseButton>();
 		m.rewardPopupText.transform.parent = m.NextRankPopup.transform;
 		m.rewardPopupRank.transform.parent = m.NextRankPopup.transform;
 		m.skipCostLabel.transform.parent = m.PopupPanel.transform;
@@ -169,4 +172,9 @@ public static partial class Scenes {
 		u.ticks = Build.Objs("unlockTick", 6, p);
 		u.reqLabels = Build.Many<UILabel>("unlockRank", 6, p);
 	}
+}
+
+/// <summary>A popup's close button: `tap NAME Close` hides the popup.</summary>
+public class CloseButton : MonoBehaviour {
+	void Close() { gameObject.SetActive(false); }
 }

@@ -1,0 +1,258 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The menu's jobs, played through the start's Menu scene.</summary>
+public class MenuTest : GameTest {
+	string Play(string lines) { return string.Concat(lines.Split('\n').Select(Cmd)); }
+	string Menu(string lines = "show") { Boot("Menu"); return Play("run 0.1\n" + lines); }
+	static bool On(string name) { return GameObject.Find(name) != null; }
+	static void Today() { Set("dailyReward", DateTime.Now.DayOfYear); }
+	static string Tid(string id) { return LanguagePack.GetTranslatedString(id); }
+
+	[Fact]
+	public void ButtonsOpenPanelsAndEscapeGoesBackThenExits() {
+		Today();
+		Menu();
+		foreach (string b in new[] { "Garage CarSelect", "Missions Missions", "Options Options", "Shop Upgrades", "Profile Profile" }) {
+			string[] w = b.Split(' ');
+			Assert.Contains("panels: " + w[1] + ",", Play("tap Main " + w[0] + "\nshow"));
+			Assert.Contains("panels: Main,", Play("key Escape\nshow"));
+		}
+		Assert.Contains("panels: ExitPopup,", Play("key Escape\nshow"));
+		Play("tap ExitPopup Exit\nrun 2");
+		Assert.True(Start.Quit);
+	}
+
+	[Fact]
+	public void DailyRewardOnTheNextDayRaisesTheStreakOncePerDay() {
+		Set("dailyReward", DateTime.Now.AddDays(-1).DayOfYear);
+		Set("dailyRewardDays", 3);
+		Assert.Contains("DailyReward", Menu());
+		Assert.Equal(new[] { 4, 2000, 4 }, new[] { Get("dailyRewardDays"), Get("coinsTotal"), Get("revivesTotal", 3) });
+		Restart("Menu");
+		Assert.DoesNotContain("DailyReward", Play("run 0.1\nshow"));
+		Assert.Equal(2000, Get("coinsTotal"));
+	}
+
+	[Fact]
+	public void DailyRewardStreakResetsAfterAGapAndStopsAtSeven() {
+		Set("dailyReward", DateTime.Now.AddDays(-3).DayOfYear);
+		Set("dailyRewardDays", 5);
+		Menu();
+		Assert.Equal(new[] { 1, 500 }, new[] { Get("dailyRewardDays"), Get("coinsTotal") });
+		Set("dailyReward", DateTime.Now.AddDays(-1).DayOfYear);
+		Set("dailyRewardDays", 7);
+		Restart("Menu");
+		Cmd("run 0.1");
+		Assert.Equal(new[] { 7, 500, 6 }, new[] { Get("dailyRewardDays"), Get("coinsTotal"), Get("revivesTotal", 3) });
+	}
+
+	[Fact]
+	public void OfferOpensOnceAfter900SecondsAndSellsABoostForCoins() {
+		Set("statsSurviveTimeCounter", 1000);
+		Set("coinsTotal", 500);
+		Assert.Contains("panels: HotDeals,", Menu());
+		Assert.Equal(1000, Get("hotDealsCounter"));
+		Assert.Contains("panels: Main,", Play("tap HotDeals Buy1\nshow"));
+		Assert.Equal(new[] { 300, 1 }, new[] { Get("coinsTotal"), Get("power1Amount") });
+		Restart("Menu");
+		Assert.DoesNotContain("HotDeals", Play("run 0.1\nshow"));
+	}
+
+	[Fact]
+	public void NewsShowsBehindTheNewsButton() {
+		LanguagePack.news = "Double coins this week";
+		LanguagePack.newsHeader = "News";
+		try {
+			Today();
+			string s = Menu("tap Main News\nrun 1\nshow");
+			Assert.Contains("newsLabel: Double coins this week", s);
+			Assert.Contains("newsHeader: News", s);
+			Assert.False(On("NewsButton"));
+		} finally {
+			LanguagePack.news = LanguagePack.newsHeader = null;
+		}
+	}
+
+	[Fact]
+	public void CarWithCoinsAndRankIsBoughtAndSavedAsCurrent() {
+		Today();
+		Set("coinsTotal", 2500);
+		Set("rankTotal", 5);
+		string s = Menu("tap Main Garage\ntap CarSelect Select2\nshow");
+		Assert.Contains("reqCoinsLabel: 2000", s);
+		Assert.Contains("reqRankLabel: 5", s);
+		Assert.Contains("statLabel0: 1.2", s);
+		Assert.True(On("BuyButton"));
+		Assert.Contains("panels: Main,", Play("tap Garage Buy\ntap Garage Select\nshow"));
+		Assert.Equal(new[] { 500, 1, 1 }, new[] { Get("coinsTotal"), Get("isCarUnlocked1"), Get("currCar") });
+	}
+
+	[Fact]
+	public void CarWithoutRankOffersTheStoreAndIsNotSaved() {
+		Today();
+		Set("coinsTotal", 100);
+		Menu("tap Main Garage\ntap CarSelect Select3\ntap Garage BuyNow");
+		Assert.True(On("BuyNowButton") && On("BuyButtonGray") && On("ReqPanel") && !On("BuyButton"));
+		Cmd("key Escape");
+		Assert.Equal(new[] { 100, 0, 0 }, new[] { Get("coinsTotal"), Get("isCarUnlocked2"), Get("currCar") });
+	}
+
+	[Fact]
+	public void RepaintCosts50CoinsAndNeedsThem() {
+		Today();
+		Set("coinsTotal", 60);
+		Menu("tap Main Garage\ntap CarSelect Select1\ntap Garage Modify\ntap Modify Color8");
+		Assert.Equal(new[] { 7, 10 }, new[] { Get("carColor0"), Get("coinsTotal") });
+		Assert.Equal(Colors.GetColor(7), CarContainer.instance.bodys[0].renderer.material.color);
+		Cmd("tap Modify Color2");
+		Assert.Equal(new[] { 7, 10 }, new[] { Get("carColor0"), Get("coinsTotal") });
+	}
+
+	[Fact]
+	public void UpgradeGoesUpToLevel5AndReportsAchievements() {
+		Today();
+		Set("coinsTotal", 50000);
+		string s = Menu("tap Main Shop\n" + string.Concat(Enumerable.Repeat("tap Upgrades Buy3\n", 5)) + "show");
+		Assert.Equal(new[] { 5, 6000 }, new[] { Get("upgradeLevel2"), Get("coinsTotal") });
+		Assert.True(On("upgradeMax2") && !On("upgradeBuy2") && !On("upgradeCost2"));
+		Assert.Contains("upgradeCost0: 500", s);
+		Assert.Contains("achieveID " + AdrenalineRushSocialScript.__ID_ACHIEVEMENT_24__, s);
+	}
+
+	[Fact]
+	public void BoostsCost200EachUpTo50() {
+		Today();
+		Set("coinsTotal", 600);
+		Set("power3Amount", 48);
+		string s = Menu("tap Main Shop\ntap Upgrades Boosts\ntap Boosts Buy1\ntap Boosts Buy3\ntap Boosts Buy3\nshow");
+		Assert.Contains("boostAmount0: 1 / 50", s);
+		Assert.Contains("boostAmount2: 50 / 50", s);
+		Assert.Equal(0, Get("coinsTotal"));
+		Assert.True(On("boostMax2") && !On("boostBuy0") && !On("boostMax0"));
+	}
+
+	[Fact]
+	public void BankSendsBuysToTheStoreAndPaysForAWatchedVideo() {
+		Today();
+		Set("coinsTotal", 100);
+		string s = Menu("tap Main Shop\ntap Upgrades Bank\ntap Bank BuyCoins1\ntap Bank AdForCoins\nshow");
+		Assert.Contains("bankPrice4: " + Tid("TID_BUY"), s);
+		Assert.Contains("Vungle: video ad played", s);
+		Assert.Equal(300, Get("coinsTotal"));
+	}
+
+	[Fact]
+	public void BankUnderAmazonPPDSellsForCoins() {
+		PlatformSettings.initialized = true;
+		PlatformSettings.billing = PlatformSettings.BillingSystem.AmazonPPD;
+		try {
+			Today();
+			Set("coinsTotal", 6000);
+			Assert.Contains("bankCoinPrice2: 5000", Menu("tap Main Shop\ntap Upgrades Bank\ntap Bank BuyRevive\nshow"));
+			Assert.Equal(new[] { 1000, 8 }, new[] { Get("coinsTotal"), Get("revivesTotal", 3) });
+		} finally {
+			PlatformSettings.billing = PlatformSettings.BillingSystem.None;
+		}
+	}
+
+	[Fact]
+	public void UnlocksTickByRankOrPurchase() {
+		Today();
+		Set("rankTotal", 3);
+		Set("unlocked4", 1);
+		Assert.Contains("unlockRank2: 7", Menu("tap Main Shop\ntap Upgrades Unlocks\nshow"));
+		Assert.Equal(new[] { true, true, false, false, true, false }, Enumerable.Range(0, 6).Select(i => On("unlockTick" + i)));
+		Assert.False(On("unlockBuy1"));
+	}
+
+	[Fact]
+	public void SkippingAllMissionsGivesTheRewardAndTheNextRankWithItsUnlock() {
+		Today();
+		Set("rankTotal", 2);
+		Set("coinsTotal", 1000);
+		Assert.Contains("mission0: Survive 58 seconds", Menu("tap Main Missions\nshow"));
+		string s = Play("tap Missions Skip1\ntap Missions Yes\ntap Missions Skip2\ntap Missions Yes\ntap Missions Skip3\ntap Missions Yes\nshow");
+		Assert.Contains("NextRankPopup", s);
+		Assert.Contains("rewardPopupRank: 3", s);
+		Assert.Equal(new[] { 1000 - 3 * 220 + 220, 3, 0 }, new[] { Get("coinsTotal"), Get("rankTotal"), Get("isMissionCompleted0") });
+		Assert.Contains("unlockLabel: " + Tid("TID_UNLOCKS1"), Play("tap NextRankPopup Close\nshow"));
+	}
+
+	[Fact]
+	public void OptionsAreSavedAndAppliedAndCreditsAndHelpOpen() {
+		Today();
+		Menu("tap Main Options\ntap MusicSlider sliderValue 0.25\ntap SoundSlider sliderValue 0\ntap TiltButton isChecked true\ntap TiltSlider sliderValue 0.75");
+		Assert.Equal(new[] { 0.25f, 0f, 0.75f, 0f }, new[] { PlayerPrefs.GetFloat("MusicVolume"), PlayerPrefs.GetFloat("SoundVolume"), PlayerPrefs.GetFloat("TiltSens"), AudioListener.volume });
+		Assert.Equal(1, Get("tilt"));
+		Assert.Contains("Credits: " + Tid("TID_CREDITS_IOS"), Play("tap Options Credits\nrun 0.1\nshow"));
+		Assert.Contains("panels: HelpPopup,", Play("key Escape\ntap Options Help\nshow"));
+		Play("run 1.1\ntap HelpPopup OnPress true");
+		Assert.False(On("HelpPopup"));
+		Restart("Menu");
+		Assert.Equal(0.25f, Music.instance.audio.volume);
+	}
+
+	[Fact]
+	public void ResetKeepsPermanentCarsAndStartsTheTutorial() {
+		Today();
+		foreach (string k in "rankTotal isCarUnlocked2 isCarUnlocked3 isCarUnlockedPerma3 upgradeLevel0".Split(' ')) Set(k, 20);
+		Set("isCarUnlockedPerma3", 1);
+		Assert.Contains("panels: LoadingPanel", Menu("tap Main Options\ntap Options Reset\ntap ResetPopup Reset\nshow"));
+		Assert.Equal(new[] { 2000, 1, 0, 20, 0, 0 }, "coinsTotal rankTotal isCarUnlocked2 isCarUnlocked3 upgradeLevel0 tutorial".Split(' ').Select(k => Get(k, -1)));
+		Assert.Contains("scene: 1", Play("run 3.1\nshow"));
+	}
+
+	[Fact]
+	public void ProfileShowsStatsAndSignsIn() {
+		Today();
+		Set("statsSurviveTimeCounter", 3725);
+		Set("hotDealsCounter", 3725);
+		Set("statsTakedownCounter", 12);
+		string s = Menu("tap Main Profile\nrun 0.1\nshow");
+		Assert.Contains("surviveTimeLabel: 01 : 02 : 05", s);
+		Assert.Contains("takedownsLabel: 12", s);
+		s = Play("tap Profile GooglePlayButton\nrun 0.1\ntap Profile Leaderboards\ntap Profile Achievements");
+		Assert.Equal(1, Get("googlePlayEnabled"));
+		Assert.True(On("LeaderboardsButton") && !On("notConnectedLabel"));
+		Assert.Contains("Play Games: leaderboard ", s);
+	}
+
+	[Fact]
+	public void PlayShowsLoadingAndAlternatesRunScenes() {
+		Today();
+		Assert.Contains("panels: LoadingPanel", Menu("tap Main Stage\nshow"));
+		Assert.Contains("scene: 1", Play("run 3.1\nshow"));
+		Restart("Menu");
+		Assert.Contains("scene: 2", Play("run 0.1\ntap Main Stage\nrun 3.1\nshow"));
+	}
+
+	[Fact]
+	public void DemoStopsPlayAfter600Seconds() {
+		Main.isDemoVersion = true;
+		try {
+			Today();
+			Set("statsSurviveTimeCounter", 601);
+			string s = Menu("tap Main Stage\nrun 3.1\nshow");
+			Assert.Contains("DemoPopup", s);
+			Assert.Contains("scene: Menu", s);
+		} finally {
+			Main.isDemoVersion = false;
+		}
+	}
+
+	[Fact]
+	public void TopBarCountsCoinsToTheSavedTotal() {
+		Today();
+		foreach (string k in "coinsTotal scoreTotal rankTotal revivesTotal".Split(' ')) Set(k, 1234);
+		Assert.DoesNotContain("coinsLabel: 1234", Menu());
+		string s = Play("run 1\nshow");
+		foreach (string l in "coinsLabel scoreLabel revivesLabel rankLabel".Split(' ')) Assert.Contains(l + ": 1234", s);
+		Set("coinsTotal", 1000);
+		Cmd("run 0.2");
+		Assert.True(GameObject.Find("TopBar").GetComponent<TopBar>().particle.isPlaying);
+		Assert.Contains("coinsLabel: 1000", Play("run 1\nshow"));
+	}
+}
