@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,13 @@ public class MenuTest : GameTest {
 	static bool On(string name) { return GameObject.Find(name) != null; }
 	static void Today() { Set("dailyReward", DateTime.Now.DayOfYear); }
 	static string Tid(string id) { return LanguagePack.GetTranslatedString(id); }
+	static int Count(string s, string w) { return s.Split(w).Length - 1; }
+	string Ads() {
+		int from = output.GetStringBuilder().Length;
+		for (int i = 0; i < 6; i++) AdsManager.instance.showRunAd();
+		AdsManager.instance.showAd();
+		return output.ToString().Substring(from);
+	}
 
 	[Fact]
 	public void ButtonsOpenPanelsAndEscapeGoesBackThenExits() {
@@ -208,16 +216,18 @@ public class MenuTest : GameTest {
 	[Fact]
 	public void ProfileShowsStatsAndSignsIn() {
 		Today();
+		string[] keys = "scoreTotal rankTotal statsTakedownCounter statsNearMissCounter statsCoinsCounter".Split(' ');
+		for (int i = 0; i < 5; i++) Set(keys[i], 11 + i);
 		Set("statsSurviveTimeCounter", 3725);
 		Set("hotDealsCounter", 3725);
-		Set("statsTakedownCounter", 12);
 		string s = Menu("tap Main Profile\nrun 0.1\nshow");
 		Assert.Contains("surviveTimeLabel: 01 : 02 : 05", s);
-		Assert.Contains("takedownsLabel: 12", s);
+		Assert.Contains("takedownsLabel: 13", s);
 		s = Play("tap Profile GooglePlayButton\nrun 0.1\ntap Profile Leaderboards\ntap Profile Achievements");
 		Assert.Equal(1, Get("googlePlayEnabled"));
 		Assert.True(On("LeaderboardsButton") && !On("notConnectedLabel"));
 		Assert.Contains("Play Games: leaderboard ", s);
+		for (int i = 0; i < 5; i++) Assert.Contains("Reporting score " + (11 + i) + " on leaderboard YOUR_GOOGLE_LEADERBOARD_ID_" + (i + 1), output.ToString());
 	}
 
 	[Fact]
@@ -227,20 +237,6 @@ public class MenuTest : GameTest {
 		Assert.Contains("scene: 1", Play("run 3.1\nshow"));
 		Restart("Menu");
 		Assert.Contains("scene: 2", Play("run 0.1\ntap Main Stage\nrun 3.1\nshow"));
-	}
-
-	[Fact]
-	public void DemoStopsPlayAfter600Seconds() {
-		Main.isDemoVersion = true;
-		try {
-			Today();
-			Set("statsSurviveTimeCounter", 601);
-			string s = Menu("tap Main Stage\nrun 3.1\nshow");
-			Assert.Contains("DemoPopup", s);
-			Assert.Contains("scene: Menu", s);
-		} finally {
-			Main.isDemoVersion = false;
-		}
 	}
 
 	[Fact]
@@ -254,5 +250,120 @@ public class MenuTest : GameTest {
 		Cmd("run 0.2");
 		Assert.True(GameObject.Find("TopBar").GetComponent<TopBar>().particle.isPlaying);
 		Assert.Contains("coinsLabel: 1000", Play("run 1\nshow"));
+	}
+
+	[Fact]
+	public void BootFadesTheLogoThenGoesToTheTutorialRunOnceAndLaterToTheMenu() {
+		Boot("Splash");
+		Cmd("run 0.7");
+		Assert.InRange(GameObject.Find("Logo").GetComponent<Logo>().logoSprite.alpha, 0.3f, 0.6f);
+		Assert.Contains("panels: LoadingPanel", Play("run 3.5\nshow"));
+		Assert.Contains("scene: 1", Play("run 5.5\nshow"));
+		Assert.True(On("BillingManager"));
+		Assert.Equal(new[] { 2000, 1 }, new[] { Get("coinsTotal"), Get("startAd") });
+		Today();
+		Set("tutorial", 1);
+		Set("coinsTotal", 7);
+		Restart("Splash");
+		Assert.Contains("scene: Menu", Play("run 9.5\nshow"));
+		Assert.Equal(7, Get("coinsTotal"));
+	}
+
+	[Fact]
+	public void ChosenTestPlatformIsKeptThenSplashLoads() {
+		Today();
+		Set("tutorial", 1);
+		Set("upgradeLevel0", 1);
+		Boot("SelectTestPlatform");
+		Assert.Contains("scene: Splash", Play("tap billing selection Amazon\ntap ads selection None\ntap social selection PlayPhone\ntap SelectTestPlatform Accept\nshow"));
+		Assert.Contains("MyPlay: achievement 2580 unlocked", Play("run 9.5\ntap Main Shop"));
+		Assert.Equal("Amazon None PlayPhone", PlatformSettings.billing + " " + PlatformSettings.ads + " " + PlatformSettings.social);
+	}
+
+	[Fact]
+	public void DemoLockKeepsAWrongWordAndTheDemoPlaysUpTo600Seconds() {
+		try {
+			Today();
+			Set("tutorial", 1);
+			Set("statsSurviveTimeCounter", 601);
+			Boot("Lock");
+			Assert.Contains("scene: Lock", Play("tap Lock OnSubmit wrong\nrun 1\nshow"));
+			Assert.True(Main.isDemoVersion);
+			GameObject.Find("Lock").GetComponent<Lock>().password = "open";
+			string s = Play("tap Lock OnSubmit open\nrun 9.5\ntap Main Stage\nshow");
+			Assert.Contains("scene: Menu", s);
+			Assert.Contains("DemoPopup", s);
+			Set("statsSurviveTimeCounter", 600);
+			Assert.Contains("panels: LoadingPanel", Play("tap Main Stage\nshow"));
+		} finally {
+			Main.isDemoVersion = false;
+		}
+	}
+
+	[Fact]
+	public void AdsShowFromTheSecondLaunchEveryThirdRunAndBackToMenuUntilRemoved() {
+		Today();
+		Assert.DoesNotContain("ar_session_start", Menu("run 0.5"));
+		Restart("Menu");
+		Assert.Equal(1, Count(Play("run 0.5"), "shown ar_session_start"));
+		string s = Ads();
+		Assert.Equal(new[] { 2, 1 }, new[] { Count(s, "shown ar_every_3rd_lap"), Count(s, "shown ar_going_back_to_menu") });
+		Set("removeAds", 1);
+		Restart("Menu");
+		Assert.DoesNotContain("Chartboost", Play("run 0.5") + Ads());
+	}
+
+	[Fact]
+	public void AchievementsAndScoresReachTheChosenSocialSystem() {
+		Today();
+		Set("statsTakedownCounter", 1001);
+		Menu();
+		Build.Add<Stats>("Stats", null, false).UpdateAchievements();
+		SocialReports google = GooglePlayGames.PlayGamesPlatform.Instance.reports;
+		Assert.Equal(new[] { 100.0, 1001 }, new[] { google.progress["YOUR_GOOGLE_ACHIEVEMENT_ID_7"], google.bestScores["YOUR_GOOGLE_LEADERBOARD_ID_3"] });
+		PlatformSettings.initialized = true;
+		PlatformSettings.social = PlatformSettings.SocialSystem.GameCircle;
+		try {
+			Boot("Menu");
+			Build.Add<Stats>("Stats", null, false).UpdateAchievements();
+			Assert.Equal(new[] { 100.0, 1001 }, new[] { AGSClient.reports.progress["2548"], AGSClient.reports.bestScores["956"] });
+			Assert.False(google.progress.ContainsKey("2548"));
+		} finally {
+			PlatformSettings.social = PlatformSettings.SocialSystem.None;
+		}
+	}
+
+	[Fact]
+	public void PagesOpenAndTheMissionsShareSendsTheNewRank() {
+		Today();
+		Set("rankTotal", 4);
+		Set("coinsTotal", 1000);
+		Set("isMissionCompleted0", 1);
+		Set("isMissionCompleted1", 1);
+		string s = Menu("tap Main FBButton\ntap Main TwitterButton\ntap Main Missions\ntap Missions Skip3\ntap Missions Yes\ntap Missions ShareRankButton");
+		Assert.Contains("OpenURL https://www.facebook.com/ExampleGameStudio", s);
+		Assert.Contains("OpenURL https://twitter.com/ExampleGameStudio", s);
+		Assert.Contains("Facebook:   description: I just achieved Rank 5 in ", s);
+	}
+
+	[Fact]
+	public void PaidPurchasesAddCoinsAndRemoveAdsAndPlayPhonePricesShow() {
+		Today();
+		Set("coinsTotal", 100);
+		typeof(GoogleIABManager).GetField("purchaseSucceededEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Menu();
+		GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = "remove_ads" });
+		Assert.Equal(new[] { 1, 100 }, new[] { Get("removeAds"), Get("coinsTotal") });
+		GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = "coins_small" });
+		Assert.Equal(20100, Get("coinsTotal"));
+		PlatformSettings.initialized = true;
+		PlatformSettings.billing = PlatformSettings.BillingSystem.PlayPhone;
+		try {
+			Boot("Menu");
+			PlayPhone.Plugin.RaiseInAppProducts("{\"10836\": {\"price\": \"0.99 USD\"}}");
+			Assert.Contains("bankPrice4: 0.99 USD", Play("run 0.1\ntap Main Shop\ntap Upgrades Bank\nshow"));
+		} finally {
+			PlatformSettings.billing = PlatformSettings.BillingSystem.None;
+		}
 	}
 }
