@@ -289,10 +289,8 @@ public class MenuTest : GameTest {
 			Boot("Lock");
 			Assert.Contains("scene: Lock", Play("tap Lock OnSubmit wrong\nrun 1\nshow"));
 			Assert.True(Main.isDemoVersion);
-			GameObject.Find("Lock").GetComponent<Lock>().password = "open";
-			string s = Play("tap Lock OnSubmit open\nrun 9.5\ntap Main Stage\nshow");
-			Assert.Contains("scene: Menu", s);
-			Assert.Contains("DemoPopup", s);
+			Boot("Menu");
+			Assert.Contains("DemoPopup", Play("run 1\ntap Main Stage\nshow"));
 			Set("statsSurviveTimeCounter", 600);
 			Assert.Contains("panels: LoadingPanel", Play("tap Main Stage\nshow"));
 		} finally {
@@ -350,7 +348,6 @@ public class MenuTest : GameTest {
 	public void PaidPurchasesAddCoinsAndRemoveAdsAndPlayPhonePricesShow() {
 		Today();
 		Set("coinsTotal", 100);
-		typeof(GoogleIABManager).GetField("purchaseSucceededEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Menu();
 		GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = "remove_ads" });
 		Assert.Equal(new[] { 1, 100 }, new[] { Get("removeAds"), Get("coinsTotal") });

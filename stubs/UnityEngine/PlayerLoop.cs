@@ -44,6 +44,8 @@ namespace UnityEngine {
 			PlayerPrefs.Reload();
 			Random.Reseed();
 			Resources.prefabs.Clear();
+			Social.Active = null;
+			AudioListener.volume = 1;
 		}
 
 		public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
