@@ -1,5 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -70,17 +77,42 @@ public class MenuTest : GameTest {
 	}
 
 	[Fact]
-	public void NewsShowsBehindTheNewsButton() {
-		LanguagePack.news = "Double coins this week";
-		LanguagePack.newsHeader = "News";
+	public void NewsFromTheNewsFileShowsBehindTheNewsButtonAndTheBannerOnce() {
+		IWebProxy was = HttpClient.DefaultProxy;
+		List<string> asked = new List<string>();
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		Task.Run(() => {
+			while (true) {
+				using (TcpClient c = server.AcceptTcpClient()) {
+					NetworkStream n = c.GetStream();
+					byte[] buf = new byte[4096];
+					string path = Encoding.ASCII.GetString(buf, 0, n.Read(buf, 0, buf.Length)).Split(' ')[1];
+					lock (asked) asked.Add(path);
+					string body = path.EndsWith(".xml") ? "<News><Header>Weekend</Header><Text>Double coins this week</Text></News>" : "PNG";
+					n.Write(Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
+				}
+			}
+		});
 		try {
+			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
 			Today();
-			string s = Menu("tap Main News\nrun 1\nshow");
+			Set("tutorial", 1);
+			Boot("Splash");
+			for (int i = 0; i < 200 && Get("wasBanner15") == 0; i++) { Cmd("run 0.1"); Thread.Sleep(10); }
+			Assert.True(On("Banner"));
+			string s = Play("tap Main News\nrun 1\nshow");
 			Assert.Contains("newsLabel: Double coins this week", s);
-			Assert.Contains("newsHeader: News", s);
+			Assert.Contains("newsHeader: Weekend", s);
 			Assert.False(On("NewsButton"));
+			int banners = asked.Count;
+			Restart("Menu");
+			Play("run 2");
+			Thread.Sleep(200);
+			lock (asked) Assert.Equal(banners, asked.Count);
 		} finally {
-			LanguagePack.news = LanguagePack.newsHeader = null;
+			HttpClient.DefaultProxy = was;
+			server.Stop();
 		}
 	}
 
