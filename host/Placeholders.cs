@@ -2,7 +2,5 @@
 public static partial class Scenes {
 	static void Menu() { }
 	static void Run() { }
-	static void TutorialGameplay2() { }
-	static void TutorialMenu() { }
 	static void RegisterPrefabs() { }
 }
