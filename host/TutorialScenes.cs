@@ -94,6 +94,7 @@ public static partial class Scenes {
 		controls.defaultFrictionFactor = 10;
 		controls.rotationSpeed = 10;
 		controls.maxRot = new Vector3(2, 10, 5);
+		Build.Fill(player.AddComponent<DeathCollision>());
 		controls.Skidmark = Build.Add<MeshFilter>("Skidmarks").gameObject.AddComponent<Skidmarks>();
 		GameObject cam = Build.Obj("Camera", player);
 		cam.tag = "MainCamera";
