@@ -1,8 +1,6 @@
 // Scene builders filled in by later work; each stays empty until its scene is built.
 public static partial class Scenes {
 	static void Menu() { }
-	static void Run() { }
 	static void TutorialGameplay2() { }
 	static void TutorialMenu() { }
-	static void RegisterPrefabs() { }
 }
