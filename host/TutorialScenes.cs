@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>The tutorials: the scripted second run, the menu tutorial and the tutorial parts of the first run.</summary>
 public static partial class Scenes {
 	static void TutorialGameplay2() {
-		TutorialCars();
 		Build.Add<AudioSource>("Music").gameObject.AddComponent<Music>();
 		Build.Add<TimeManager>("TimeManager");
 		Build.Add<GameEvents>("GameEvents");
@@ -17,23 +16,19 @@ public static partial class Scenes {
 		PickUps pickUps = Build.Fill(Build.Add<PickUps>("PickUps"));
 		pickUps.oilClips.Add(new AudioClip { name = "oil", length = 1 });
 		pickUps.HUDOilSplatters.Add(Build.Obj("HUDOilSplatter", pickUps.gameObject, false));
-		pickUps.coin = Piece("Coin");
-		pickUps.gem = Piece("Gem");
-		pickUps.nitro = Piece("Nitro");
-		pickUps.magnet = Piece("Magnet");
-		pickUps.revive = Piece("Revive");
-		pickUps.oil = PlayerLoop.Prefab(() => {
-			Oil oil = Build.Fill(Build.Add<Oil>("Oil"));
-			oil.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-			return oil.gameObject;
-		});
+		pickUps.coin = Blank("Coin");
+		pickUps.gem = Blank("Gem");
+		pickUps.nitro = Blank("Nitro");
+		pickUps.magnet = Blank("Magnet");
+		pickUps.revive = Blank("Revive");
+		pickUps.oil = PickUp<Oil>("Oil");
 		pickUps.nitroDuration = 5;
 		pickUps.magnetDuration = 5;
 		pickUps.slowmoDuration = 5;
 		Enemies enemies = Build.Fill(Build.Add<Enemies>("Enemies"));
-		enemies.cars.Add(BotCarPrefab());
-		enemies.roadWallsLong.Add(Piece("RoadWallLong"));
-		enemies.roadWallsShort.Add(Piece("RoadWallShort"));
+		enemies.cars.Add(BotCarPrefab("Taxi", false));
+		enemies.roadWallsLong.Add(Blank("RoadWallLong"));
+		enemies.roadWallsShort.Add(Blank("RoadWallShort"));
 
 		GameObject hud = Build.Panel("HUD", null, true);
 		hud.AddComponent<UIPanel>();
@@ -66,10 +61,9 @@ public static partial class Scenes {
 		builder.numTracks = 4;
 		builder.numTracksExtra = 2;
 		builder.tutCounter = 3;
-		builder.tracksForward = new List<GameObject>();
-		for (int i = 0; i < 8; i++) builder.tracksForward.Add(TrackPiece("Track" + i));
-		builder.backgroundClose = new List<GameObject> { Piece("BackgroundClose") };
-		builder.backgroundFar = new List<GameObject> { Piece("BackgroundFar") };
+		builder.tracksForward = Pieces("Forward", 0, 8, 0);
+		builder.backgroundClose = new List<GameObject> { Blank("BackgroundClose") };
+		builder.backgroundFar = new List<GameObject> { Blank("BackgroundFar") };
 		builder.takedownTut = buttons.takedownTut;
 		builder.endPanel = Build.Panel("TutEndPanel", null, false);
 		Build.Label("endLabel", builder.endPanel, "Tutorial complete!");
@@ -109,56 +103,7 @@ public static partial class Scenes {
 		return loading;
 	}
 
-	static GameObject Piece(string name) { return PlayerLoop.Prefab(() => Build.Obj(name)); }
-
-	/// <summary>A straight road piece 50 long: its map point at the start tells the builder when the car comes on it.</summary>
-	static GameObject TrackPiece(string name) {
-		return PlayerLoop.Prefab(() => {
-			Track track = Build.Add<Track>(name);
-			track.end = Build.Obj("end", track.gameObject).transform;
-			track.end.localPosition = new Vector3(0, 0, 50);
-			track.spawnPointL = Build.Obj("spawnPointL", track.gameObject).transform;
-			track.spawnPointL.localPosition = new Vector3(-6, 0, 25);
-			track.spawnPointR = Build.Obj("spawnPointR", track.gameObject).transform;
-			track.spawnPointR.localPosition = new Vector3(10, 0, 25);
-			track.mapPoint = Build.Add<MapPoint>("MapPoint", track.gameObject);
-			BoxCollider box = track.mapPoint.gameObject.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = new Vector3(20, 4, 0.5f);
-			box.center = new Vector3(2, 0, 0);
-			return track.gameObject;
-		});
-	}
-
-	static GameObject BotCarPrefab() {
-		return PlayerLoop.Prefab(() => {
-			BotCar car = Build.Fill(Build.Add<BotCar>("BotCar"));
-			car.gameObject.tag = "Car";
-			car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-			car.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-			GameObject death = Build.Obj("carDeath", car.gameObject);
-			death.tag = "CarDeath";
-			car.carDeath = death.AddComponent<BoxCollider>();
-			car.carDeath.isTrigger = true;
-			((BoxCollider)car.carDeath).size = new Vector3(1.2f, 1, 0.5f);
-			((BoxCollider)car.carDeath).center = new Vector3(0, 0, -1.6f);
-			return car.gameObject;
-		});
-	}
-
-	/// <summary>The player cars Car1..Car7 for Resources.Load, when the start has not registered them yet.</summary>
-	static void TutorialCars() {
-		for (int i = 1; i <= 7; i++) {
-			if (Resources.prefabs.ContainsKey("Car" + i)) continue;
-			Resources.prefabs["Car" + i] = PlayerLoop.Prefab(() => {
-				GameObject car = Build.Obj("Car");
-				Build.Obj("wheelsF", car);
-				Build.Obj("wheelsB", car);
-				Build.Obj("body", car).AddComponent<MeshRenderer>();
-				return car;
-			});
-		}
-	}
+	static GameObject Blank(string name) { return PlayerLoop.Prefab(() => Build.Obj(name)); }
 
 	static void TutorialMenu() {
 		GameObject loading = LoadingPanel();
@@ -254,6 +199,10 @@ public static partial class Scenes {
 		return c;
 	}
 
+	static partial void RunTutorialParts(GameObject player, GameObject hud, GameObject pauseMenu, GameObject revivePopup, GameObject scoreCount, GameObject loading) {
+		TutorialRunParts(hud.GetComponent<HUDButtons>(), player.GetComponent<DeathCollision>(), loading);
+	}
+
 	/// <summary>The first run's tutorial parts (the saved tutorial not yet done): intro popups, tutorial pause and revive, the good-job effect.</summary>
 	static void TutorialRunParts(HUDButtons hud, DeathCollision player, GameObject loading) {
 		if (PlayerPrefs.GetInt("tutorial", 0) != 0) return;
@@ -261,6 +210,8 @@ public static partial class Scenes {
 		goodJob.AddComponent<ParticleSystem>();
 		goodJob.AddComponent<AudioSource>();
 		goodJob.AddComponent<TutGoodJob>();
+		hud.takedownTut = Build.Panel("TakedownHint", hud.gameObject, false);
+		Build.Label("takedownHint", hud.takedownTut, "Take down the car!");
 
 		TutIntro intro = Build.Add<TutIntro>("TutIntro");
 		intro.HUDPanel = hud.gameObject;

@@ -4,26 +4,49 @@ using Xunit;
 public class TutorialTests : GameTest {
 	string Show() { return Cmd("show"); }
 
-	[Fact]
-	public void Job28_FirstRunIsTheTutorial() {
+	public TutorialTests() { TrackBuilder.instance = null; TutTrackBuilder.instance = null; }
+
+	void FirstRunPastIntro() {
 		Boot("Splash");
-		Cmd("run 5.5");
-		{ string sh = Show(); Assert.True(sh.Contains("scene: 1"), sh); }
+		for (int i = 0; i < 20 && Application.loadedLevelName == "Splash"; i++) Cmd("run 0.5");
 		Assert.Equal(2000, Get("coinsTotal"));
 		Cmd("run 1");
-		{ string sh = Show(); Assert.True(sh.Contains("IntroPanel"), sh); }
+		{ string sh = Show(); Assert.True(sh.Contains("scene: 1\npanels: IntroPanel"), sh); }
 		Assert.Equal(0, Get("showIntro", 1));
 		Cmd("key Escape");
+		Cmd("run 4");
+		Cmd("hold left");
+		Cmd("run 0.6");
+		Cmd("hold none");
+	}
+
+	[Fact]
+	public void Job28_FirstRunIsTheTutorial() {
+		FirstRunPastIntro();
+		for (int i = 0; i < 40 && !System.Array.Exists(Object.FindObjectsOfType<BotCar>(), c => Mathf.Abs(c.transform.position.z - PlayerInit.instance.transform.position.z) < 2); i++) Cmd("run 0.25");
+		Cmd("hold right");
 		Cmd("run 1");
-		Assert.DoesNotContain("IntroPanel", Show());
-		for (int i = 0; i < 120 && TrackBuilder.instance.tutCounter < 7; i++) Cmd("run 0.5");
-		Assert.True(HUDButtons.instance.takedownTut.activeSelf);
-		for (int i = 0; i < 400 && Get("tutorial") == 0; i++) Cmd("run 0.5");
+		Cmd("hold none");
+		Assert.Equal(1, TutGoodJob.instance.particleSystem.particleCount);
+		for (int i = 0; i < 40 && Get("tutorial") == 0; i++) Cmd("run 0.5");
 		Assert.Equal(1, Get("tutorial"));
-		{ string sh = Show(); Assert.True(sh.Contains("TutPause"), sh); }
+		{ string sh = Show(); Assert.True(sh.Contains("panels: TutPause"), sh); }
 		Cmd("tap TutPause ExitButton");
 		Cmd("run 0.1");
 		{ string sh = Show(); Assert.True(sh.Contains("scene: Menu"), sh); }
+	}
+
+	[Fact]
+	public void TutorialRun_HintAtSeventhPieceWithoutTakedown_NoIntroOnReplay() {
+		FirstRunPastIntro();
+		for (int i = 0; i < 40 && TrackBuilder.instance.tutCounter < 6; i++) Cmd("run 0.5");
+		Assert.DoesNotContain("TakedownHint", Show());
+		for (int i = 0; i < 10 && TrackBuilder.instance.tutCounter < 7; i++) Cmd("run 0.5");
+		{ string sh = Show(); Assert.True(sh.Contains("TakedownHint"), sh); }
+		Restart("1");
+		Cmd("run 1");
+		{ string sh = Show(); Assert.False(sh.Contains("IntroPanel"), sh); }
+		Assert.Equal(0, Get("tutorial"));
 	}
 
 	[Fact]
