@@ -25,7 +25,7 @@ public static partial class Scenes {
 		Build.Add<TimeManager>("TimeManager");
 		Music music = Build.Add<Music>("Music");
 		music.gameObject.AddComponent<AudioSource>();
-		music.clips = new List<AudioClip> { Clip("runMusic") };
+		music.clips = new List<AudioClip> { new AudioClip { name = "runMusic", length = 300 } };
 
 		Enemies enemies = Build.Add<Enemies>("Enemies");
 		enemies.cars = new List<GameObject> { BotCarPrefab("Taxi", false), BotCarPrefab("Police", false), BotCarPrefab("Sedan", false) };
@@ -213,6 +213,7 @@ public static partial class Scenes {
 	static void RunServices() {
 		if (AdsManager.instance != null) return;
 		LanguagePack.Create(new MemoryStream(((TextAsset)Resources.Load("gameTexts")).bytes), 0);
+		PlatformSettings.Init();
 		AdsManager.Init();
 		if (!BillingManager.instance) Build.Fill(Build.Add<BillingManager>("BillingManager"));
 	}

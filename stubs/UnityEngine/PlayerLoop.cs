@@ -140,6 +140,7 @@ namespace UnityEngine {
 				b.awoken = true;
 				Messages.Call(b, "Awake", null);
 				if (b.destroyed) return;
+				active = g.activeInHierarchy;
 			}
 			bool on = active && b.enabledFlag;
 			if (on == b.isOn) return;
