@@ -63,6 +63,9 @@ public class RunTests : GameTest {
 
 	[Fact]
 	public void TrafficAndObstacles() {
+		Set("currentMission0", 2);
+		Set("currentMission1", 12);
+		Set("currentMission2", 13);
 		Play();
 		Put(Enemies.instance.cars[2], 8, 1.4f);
 		Cmd("run 1");
@@ -74,6 +77,7 @@ public class RunTests : GameTest {
 		Put(Enemies.instance.cars[2], 10, 1.6f).SendMessage("GoGoGo");
 		Cmd("run 2");
 		Assert.Equal(1, Stats.instance.nearMissCounter);
+		Assert.Equal(new[] { 2, 1, 1 }, Enumerable.Range(0, 3).Select(MissionManager.instance.CheckProgress));
 		Assert.False(Stats.instance.isDead);
 		Put(Enemies.instance.automaticBarriers[0], 8);
 		Cmd("run 1");
@@ -238,5 +242,35 @@ public class RunTests : GameTest {
 		Cmd("run 1");
 		Assert.False(Stats.instance.isDead);
 		Assert.Contains(Object.FindObjectsOfType<SuperShieldAnimation>(), a => !a.objects[0].activeSelf);
+	}
+
+	[Fact]
+	public void FactorsTimersAndSpeedUps() {
+		Set("currCar", 4);
+		Set("upgradeLevel0", 5);
+		Set("upgradeLevel1", 2);
+		Set("upgradeLevel2", 2);
+		Set("upgradeLevel3", 3);
+		Set("coinsTotal", 600);
+		Set("tilt", 1);
+		Set("tutorial", 1);
+		Boot("1");
+		Assert.Contains("coinsMultip: x 3.0", Cmd("run 0.1") + Cmd("show"));
+		Cmd("tap PowerSelectInGame SelectHeadstart");
+		Cmd("tap PowerSelectInGame SelectMagnet");
+		Assert.Equal(100, Get("coinsTotal"));
+		Assert.Equal(4800, Stats.instance.currScore, 0);
+		Assert.Equal(7, PickUps.instance.nitroDuration);
+		Assert.Equal(26, PickUps.instance.magnetDuration);
+		Cmd("tap PowerSelectInGame Play");
+		Cmd("tilt -1");
+		Cmd("run 3");
+		Put(PickUps.instance.coin, 6);
+		Cmd("run 1");
+		Assert.Equal(3, Stats.instance.currCoins, 2);
+		Assert.True(Controls.instance.currX < 0);
+		Cmd("run 6");
+		Assert.Equal(1, Movement.instance.speedLevel);
+		Assert.True(PickUps.instance.speedUpTimer > 0 && Movement.instance.speed > Movement.instance.minSpeed + 1);
 	}
 }
