@@ -10,7 +10,7 @@ public static partial class Scenes {
 	static partial void RunTutorialParts(GameObject player, GameObject hud, GameObject pauseMenu, GameObject revivePopup, GameObject scoreCount, GameObject loading);
 
 	static void Run() {
-		RunServices();
+		Services();
 		GameObject powerSelect = Build.Panel("PowerSelectInGame", null, true);
 		GameObject pause = Build.Panel("PauseMenu", null, false);
 		GameObject score = Build.Panel("ScoreCount", null, false);
@@ -207,15 +207,6 @@ public static partial class Scenes {
 		Build.Fill(death);
 
 		RunTutorialParts(player, hud, pause, revive, score, loading);
-	}
-
-	/// <summary>What the splash sets up, when a run is started directly.</summary>
-	static void RunServices() {
-		if (AdsManager.instance != null) return;
-		LanguagePack.Create(new MemoryStream(((TextAsset)Resources.Load("gameTexts")).bytes), 0);
-		PlatformSettings.Init();
-		AdsManager.Init();
-		if (!BillingManager.instance) Build.Fill(Build.Add<BillingManager>("BillingManager"));
 	}
 
 	static AudioClip Clip(string name) { return new AudioClip { name = name, length = 2 }; }
