@@ -4,7 +4,6 @@ using Xunit;
 public class TutorialTests : GameTest {
 	string Show() { return Cmd("show"); }
 
-	public TutorialTests() { TrackBuilder.instance = null; TutTrackBuilder.instance = null; }
 
 	void FirstRunPastIntro() {
 		Boot("Splash");
