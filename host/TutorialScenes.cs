@@ -4,6 +4,7 @@ using UnityEngine;
 /// <summary>The tutorials: the scripted second run, the menu tutorial and the tutorial parts of the first run.</summary>
 public static partial class Scenes {
 	static void TutorialGameplay2() {
+		Services();
 		Build.Add<AudioSource>("Music").gameObject.AddComponent<Music>();
 		Build.Add<TimeManager>("TimeManager");
 		Build.Add<GameEvents>("GameEvents");
@@ -106,6 +107,7 @@ public static partial class Scenes {
 	static GameObject Blank(string name) { return PlayerLoop.Prefab(() => Build.Obj(name)); }
 
 	static void TutorialMenu() {
+		Services();
 		GameObject loading = LoadingPanel();
 		GameObject cam = Build.Obj("MenuCamera");
 		cam.tag = "MainCamera";
