@@ -68,7 +68,6 @@ public class UIPopupList : MonoBehaviour {
 }
 
 public class UIImageButton : MonoBehaviour {
-	public bool isEnabled = true;
 	public string normalSprite, hoverSprite, pressedSprite;
 }
 

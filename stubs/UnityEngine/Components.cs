@@ -8,7 +8,6 @@ namespace UnityEngine {
 	public class Rigidbody : Component {
 		public Vector3 velocity, angularVelocity;
 		public bool isKinematic, useGravity = true;
-		public float mass = 1;
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
@@ -16,9 +15,8 @@ namespace UnityEngine {
 		Vector3 Change(Vector3 v, ForceMode mode) {
 			if (isKinematic) return Vector3.zero;
 			switch (mode) {
-				case ForceMode.Force: return v * (Time.fixedDeltaTime / mass);
+				case ForceMode.Force:
 				case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-				case ForceMode.Impulse: return v / mass;
 				default: return v;
 			}
 		}
@@ -159,7 +157,7 @@ namespace UnityEngine {
 
 	/// <summary>Keeps whether it plays and how many particles were asked for; nothing is drawn.</summary>
 	public class ParticleSystem : Component {
-		public bool isPlaying, enableEmission = true, loop;
+		public bool isPlaying;
 		public int particleCount;
 		public float startSize = 1;
 		public Color startColor = Color.white;
@@ -179,7 +177,7 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, mute, ignoreListenerVolume, playOnAwake;
+		public bool loop, ignoreListenerVolume;
 		float startedAt = -1, pausedAt = -1;
 		public bool isPlaying {
 			get {
@@ -190,9 +188,7 @@ namespace UnityEngine {
 		public void Play() { PlayDelayed(0); }
 		public void PlayDelayed(float delay) { startedAt = Time.realtimeSinceStartup + delay; pausedAt = -1; }
 		public void Pause() { if (isPlaying) pausedAt = Time.realtimeSinceStartup; }
-		public void UnPause() { if (pausedAt >= 0) { startedAt += Time.realtimeSinceStartup - pausedAt; pausedAt = -1; } }
 		public void Stop() { startedAt = pausedAt = -1; }
-		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public static class AudioListener { public static float volume = 1; }

@@ -184,11 +184,6 @@ namespace UnityEngine {
 			coroutines.RemoveAll(c => c.owner == b);
 		}
 
-		/// <summary>Sends an application message (OnApplicationPause, OnApplicationFocus) to every running script.</summary>
-		public static void SendToAll(string method, object value) {
-			foreach (MonoBehaviour b in Live()) Messages.Call(b, method, value);
-		}
-
 		static void RunInvokes() {
 			foreach (Invocation i in invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).ToList()) {
 				if (!invokes.Contains(i)) continue;

@@ -43,7 +43,6 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		/// <summary>Presses a key for one frame.</summary>
 		public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); released.Add(key); }
-		public static void HoldKey(KeyCode key, bool hold) { if (hold) held.Add(key); else held.Remove(key); }
 		internal static void EndFrame() {
 			down.Clear();
 			foreach (KeyCode k in released) held.Remove(k);
@@ -96,7 +95,6 @@ namespace UnityEngine {
 	public static class QualitySettings {
 		static int level;
 		public static void SetQualityLevel(int index) { level = index; }
-		public static int GetQualityLevel() { return level; }
 	}
 
 	public static class SystemInfo {
@@ -135,16 +133,10 @@ namespace UnityEngine {
 		static void Set(string key, object value) { Values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		/// <summary>Every saved value, for the start's prefs command.</summary>
 		public static IEnumerable<KeyValuePair<string, object>> All { get { return Values.OrderBy(kv => kv.Key, StringComparer.Ordinal); } }
 	}
