@@ -25,7 +25,7 @@ public static partial class Scenes {
 		foreach (GameObject p in menu.panels) { p.AddComponent<UIPanel>(); p.AddComponent<UIDraggablePanel>(); }
 		menu.TopPanel = Build.Panel("TopBar", null, true);
 		Build.Fill(menu.TopPanel.AddComponent<TopBar>());
-		menu.LoadingPanel = Build.Panel("LoadingPanel", null, false);
+		menu.LoadingPanel = LoadingPanel();
 
 		MainPanel(menu.panels[0]);
 		Build.Fill(menu.panels[1].AddComponent<CarSelect>());

@@ -15,8 +15,7 @@ public static partial class Scenes {
 		GameObject pause = Build.Panel("PauseMenu", null, false);
 		GameObject score = Build.Panel("ScoreCount", null, false);
 		GameObject revive = Build.Panel("RevivePopup", null, false);
-		GameObject loading = Build.Panel("LoadingPanel", null, false);
-		Build.Label("loadingLabel", loading, "Loading...");
+		GameObject loading = LoadingPanel();
 
 		GameObject camera = Build.Obj("Main Camera");
 		camera.tag = "MainCamera";

@@ -23,6 +23,13 @@ public static partial class Scenes {
 		PlayerLoop.AddScene(name, () => { Panels.RemoveAll(p => !p); build(); });
 	}
 
+	/// <summary>The loading panel a scene shows while the next one loads.</summary>
+	static GameObject LoadingPanel() {
+		GameObject loading = Build.Panel("LoadingPanel", null, false);
+		Build.Label("loadingLabel", loading, LanguagePack.GetTranslatedString("TID_LOADING"));
+		return loading;
+	}
+
 	static void Splash() {
 		Logo logo = Build.Fill(Build.Add<Logo>("Logo"));
 		GameObject loadingPanel = Build.Panel("LoadingPanel", null, false);

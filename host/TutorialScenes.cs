@@ -98,12 +98,6 @@ public static partial class Scenes {
 		return player;
 	}
 
-	static GameObject LoadingPanel() {
-		GameObject loading = Build.Panel("LoadingPanel", null, false);
-		Build.Label("loadingLabel", loading, LanguagePack.GetTranslatedString("TID_LOADING"));
-		return loading;
-	}
-
 	static GameObject Blank(string name) { return PlayerLoop.Prefab(() => Build.Obj(name)); }
 
 	static void TutorialMenu() {
