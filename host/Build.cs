@@ -30,6 +30,16 @@ public static class Build {
 		return l;
 	}
 
+	/// <summary>Makes an object a button whose press sends the method (with arg, where given) to target.</summary>
+	public static GameObject Button(GameObject button, GameObject target, string method, object arg = null) {
+		ButtonMessage b = button.AddComponent<ButtonMessage>();
+		b.target = target;
+		b.functionName = method;
+		b.arg = arg == null ? null : arg.ToString();
+		ButtonMessage.All.Add(b);
+		return button;
+	}
+
 	public static List<T> Many<T>(string prefix, int count, GameObject parent) where T : Component {
 		List<T> list = new List<T>();
 		for (int i = 0; i < count; i++) list.Add(Add<T>(prefix + i, parent));
@@ -69,4 +79,15 @@ public static class Build {
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
 		return null;
 	}
+}
+
+/// <summary>A button, as the UI package's button message has it: a press sends functionName (with arg, where set) to target.
+/// The start's tap carries out a press only while such a button is shown and its collider, where it has one, enabled.</summary>
+public class ButtonMessage : MonoBehaviour {
+	public static readonly List<ButtonMessage> All = new List<ButtonMessage>();
+	public GameObject target;
+	public string functionName, arg;
+
+	public bool Sends(GameObject to, string method, string with) { return target == to && functionName == method && (arg == null || arg == with); }
+	public bool Pressable { get { Collider c = GetComponent<Collider>(); return gameObject.activeInHierarchy && (c == null || c.enabled); } }
 }

@@ -32,7 +32,10 @@ public static partial class Scenes {
 		MissionsPanel(menu.panels[2]);
 		OptionsPanel(menu.panels[3]);
 		BankPanel(menu.panels[4]);
-		Build.Fill(menu.panels[5].AddComponent<Profile>());
+		Profile profile = Build.Fill(menu.panels[5].AddComponent<Profile>());
+		Build.Button(profile.LeaderboardsButton, profile.gameObject, "Leaderboards");
+		Build.Button(profile.AchievementsButton, profile.gameObject, "Achievements");
+		Build.Button(profile.notConnectedButton, profile.gameObject, "GooglePlayButton");
 		menu.panels[6].AddComponent<ResetPopup>();
 		menu.panels[7].AddComponent<ExitPopup>();
 		menu.panels[8].AddComponent<UILabel>();
@@ -44,6 +47,8 @@ public static partial class Scenes {
 		Build.Obj("Spin", modify.gameObject).AddComponent<RotateWithMouse>();
 		HotDeals deals = Build.Fill(menu.panels[12].AddComponent<HotDeals>());
 		deals.panels = Build.Objs("offer", 7, deals.gameObject, false);
+		string[] offers = { "BuyRevive", "BuyCoins1", "BuyCoins2", "BuyCoins3", "Buy1", "Buy2", "Buy3" };
+		for (int i = 0; i < 7; i++) Build.Button(Build.Obj("offerBuy" + i, deals.panels[i]), deals.gameObject, offers[i]);
 		GaragePanel(menu.panels[13]);
 		menu.panels[14].AddComponent<HelpPopup>();
 		UnlocksPanel(menu.panels[16]);
@@ -87,6 +92,9 @@ public static partial class Scenes {
 		m.BannerObj = Build.Panel("Banner", p, false);
 		m.banner = Build.Add<UITexture>("bannerTexture", m.BannerObj);
 		Build.Fill(m);
+		Build.Button(m.FBButtonObj, p, "FBButton");
+		Build.Button(m.TwitterButtonObj, p, "TwitterButton");
+		Build.Button(m.NewsButton, p, "News");
 		m.NewCarParticle.SetActive(false);
 		m.camPoints = Build.Objs("mainCam", 7, p).ConvertAll(g => g.transform);
 		foreach (GameObject g in new[] { m.DailyReward, m.NewsPopup, m.DemoPopup, m.BannerObj }) g.AddComponent<CloseButton>();
@@ -113,6 +121,10 @@ public static partial class Scenes {
 		m.rewardPopupText.transform.parent = m.NextRankPopup.transform;
 		m.rewardPopupRank.transform.parent = m.NextRankPopup.transform;
 		m.skipCostLabel.transform.parent = m.PopupPanel.transform;
+		for (int i = 0; i < 3; i++) Build.Button(m.skipButtons[i], p, "Skip" + (i + 1));
+		Build.Button(m.YesButton, p, "Yes").transform.parent = m.PopupPanel.transform;
+		m.YesButtonGray.transform.parent = m.PopupPanel.transform;
+		Build.Button(m.FBShareButton, p, "ShareRankButton");
 	}
 
 	static void OptionsPanel(GameObject p) {
@@ -137,6 +149,8 @@ public static partial class Scenes {
 		b.priceLabelsPPD = Build.Many<UILabel>("bankCoinPrice", 4, p);
 		b.buyButtonsPPD = Build.Objs("bankCoinBuy", 4, p);
 		b.grayPPD = Build.Objs("bankGray", 4, p);
+		string[] buys = { "BuyCoinBoost", "BuyCoinRushBoost", "BuyRemoveAds", "AdForCoins", "BuyRevive", "BuyReviveBig" };
+		for (int i = 0; i < 6; i++) Build.Button(b.buyButtons[i], p, buys[i]);
 	}
 
 	static void UpgradesPanel(GameObject p) {
@@ -146,6 +160,7 @@ public static partial class Scenes {
 		u.costLabels = Build.Many<UILabel>("upgradeCost", 5, p);
 		u.buyButtons = Build.Objs("upgradeBuy", 5, p);
 		u.maxSprites = Build.Objs("upgradeMax", 5, p);
+		for (int i = 0; i < 5; i++) Build.Button(u.buyButtons[i], p, "Buy" + (i + 1));
 	}
 
 	static void BoostsPanel(GameObject p) {
@@ -155,6 +170,7 @@ public static partial class Scenes {
 		b.buyButtons = Build.Objs("boostBuy", 3, p);
 		b.maxSprites = Build.Objs("boostMax", 3, p);
 		b.amountLabels = Build.Many<UILabel>("boostAmount", 3, p);
+		for (int i = 0; i < 3; i++) Build.Button(b.buyButtons[i], p, "Buy" + (i + 1));
 	}
 
 	static void GaragePanel(GameObject p) {
@@ -163,6 +179,12 @@ public static partial class Scenes {
 		g.StatLabels = Build.Many<UILabel>("statLabel", 2, p);
 		g.camPoints = Build.Objs("garageCam", 7, p).ConvertAll(o => o.transform);
 		g.Popups = Build.Objs("statPopup", 7, p, false);
+		Build.Button(g.BuyButton, p, "Buy");
+		Build.Button(g.BuyNowButton, p, "BuyNow");
+		Build.Button(g.ModifyButton, p, "Modify");
+		Build.Button(g.SelectButton, p, "Select");
+		for (int i = 0; i < 6; i++) Build.Button(g.StatButtons[i], p, "Pop" + (i + 1));
+		Build.Button(g.SuperLadderButton, p, "Pop7");
 		Build.Obj("Spin", p).AddComponent<RotateWithMouse>();
 	}
 
@@ -171,6 +193,7 @@ public static partial class Scenes {
 		u.buyButtons = Build.Objs("unlockBuy", 6, p);
 		u.ticks = Build.Objs("unlockTick", 6, p);
 		u.reqLabels = Build.Many<UILabel>("unlockRank", 6, p);
+		for (int i = 1; i < 6; i++) Build.Button(u.buyButtons[i], p, "Buy" + i);
 	}
 }
 

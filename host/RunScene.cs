@@ -60,6 +60,8 @@ public static partial class Scenes {
 		buttons.takedownTut = Build.Obj("takedownTut", hud, false);
 		buttons.PausePanel = pause;
 		Build.Fill(buttons);
+		Build.Button(buttons.p1Button, hud, "Power1Button");
+		Build.Button(buttons.p2Button, hud, "Power2Button");
 		pickUps.HUDOilSplatters = new List<GameObject>();
 		for (int i = 0; i < 3; i++) {
 			UISprite splatter = Build.Add<UISprite>("oilSplatter" + i, hud, false);
@@ -170,6 +172,12 @@ public static partial class Scenes {
 		PowerSelectInGame select = powerSelect.AddComponent<PowerSelectInGame>();
 		select.HUDPanel = hud;
 		Build.Fill(select);
+		Build.Button(select.ShieldObj, powerSelect, "SelectShield");
+		Build.Button(select.SlowmoObj, powerSelect, "SelectSlowmo");
+		Build.Button(select.RemoveOilObj, powerSelect, "SelectRemoveOil");
+		Build.Button(select.ScoreMultiObj, powerSelect, "SelectScoreMulti");
+		Build.Button(select.MagnetObj, powerSelect, "SelectMagnet");
+		Build.Button(select.HeadstartObj, powerSelect, "SelectHeadstart");
 
 		pause.AddComponent<UIPanel>();
 		pause.AddComponent<AudioSource>();
@@ -189,6 +197,10 @@ public static partial class Scenes {
 		pauseMenu.UnlockPopup = Build.Obj("UnlockPopup", pause, false);
 		pauseMenu.RateUsPopup = Build.Obj("RateUsPopup", pause, false);
 		Build.Fill(pauseMenu);
+		Build.Button(pauseMenu.ExitButtonObj, pause, "ExitButton");
+		Build.Button(pauseMenu.ResumeButtonObj, pause, "ResumeButton");
+		Build.Button(pauseMenu.ShareButtonObj, pause, "ShareScoreButton");
+		Build.Button(pauseMenu.ShareButtonObj2, pause, "ShareRankButton");
 		Build.Add<ParticleSystem>("rankParticle", pause).gameObject.AddComponent<ParticleIgnoreTimescale>();
 
 		score.AddComponent<UIPanel>();
@@ -202,6 +214,9 @@ public static partial class Scenes {
 		revivePopup.NextWindow = score;
 		revivePopup.LoadingPanel = loading;
 		Build.Fill(revivePopup);
+		Build.Button(revivePopup.ReviveButton, revive, "Revive");
+		Build.Button(revivePopup.BuyButton, revive, "Buy");
+		Build.Button(revivePopup.SkipButton, revive, "Skip");
 		death.revivePopup = revive;
 		Build.Fill(death);
 

@@ -8,6 +8,7 @@ public static partial class Scenes {
 
 	public static void Register() {
 		Panels.Clear();
+		ButtonMessage.All.Clear();
 		Add("Splash", Splash);
 		Add("SelectTestPlatform", SelectTestPlatform);
 		Add("Lock", Lock);

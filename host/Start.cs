@@ -47,6 +47,8 @@ public static class Start {
 			PlayerLoop.Frame();
 			return;
 		}
+		List<ButtonMessage> buttons = ButtonMessage.All.FindAll(b => b && b.Sends(g, method, arg));
+		if (buttons.Count > 0 && !buttons.Exists(b => b.Pressable)) { Console.WriteLine("button " + name + " " + method + " is hidden or locked"); return; }
 		g.SendMessage(method, Parse(arg), SendMessageOptions.RequireReceiver);
 		PlayerLoop.Frame();
 	}

@@ -52,6 +52,8 @@ public static partial class Scenes {
 		pause.LoadingPanel = loading;
 		buttons.PausePanel = pause.gameObject;
 		Build.Fill(buttons);
+		Build.Button(buttons.p1Button, hud, "Power1Button");
+		Build.Button(buttons.p2Button, hud, "Power2Button");
 		GameObject goodJob = Build.Obj("TutGoodJob");
 		goodJob.AddComponent<ParticleSystem>();
 		goodJob.AddComponent<AudioSource>();
@@ -129,6 +131,10 @@ public static partial class Scenes {
 		GameObject garageArrow = Build.Panel("GarageArrow", main, true), shopArrow = Build.Panel("ShopArrow", main, false);
 		GameObject missionsArrow = Build.Panel("MissionsArrow", main, false), playArrow = Build.Panel("PlayArrow", main, false);
 		GameObject menuPopup = Build.Panel("MenuPopup", main, false);
+		Build.Button(garageButton.gameObject, root.gameObject, "SetActive", 1);
+		Build.Button(shopButton.gameObject, root.gameObject, "SetActive", 9);
+		Build.Button(missionsButton.gameObject, root.gameObject, "SetActive", 2);
+		Build.Button(playButton.gameObject, root.gameObject, "SetActive", 15);
 
 		root.panels[1].name = "TutCarSelect";
 		TutGarage garage = Build.Fill(TutPanel<TutGarage>(root, 13, "TutGarage"));
@@ -142,6 +148,9 @@ public static partial class Scenes {
 		garage.menuCollider1 = garageButton;
 		garage.menuCollider2 = shopButton;
 		garage.topBar = bar;
+		Build.Button(garage.BuyButton, garage.gameObject, "Buy");
+		Build.Button(garage.ReturnButton, garage.gameObject, "ToMenu");
+		Build.Button(garage.backCollider.gameObject, root.gameObject, "Back");
 
 		root.panels[9].name = "TutUpgrades";
 		TutBoosts boosts = Build.Fill(TutPanel<TutBoosts>(root, 10, "TutBoosts"));
@@ -157,6 +166,8 @@ public static partial class Scenes {
 		boosts.menuCollider1 = shopButton;
 		boosts.menuCollider2 = missionsButton;
 		boosts.menuCollider3 = missionsButton;
+		foreach (GameObject b in new[] { boosts.button1, boosts.button2, boosts.button3 }) Build.Button(b, boosts.gameObject, "Buy");
+		Build.Button(boosts.bankCollider.gameObject, boosts.gameObject, "Bank");
 
 		TutBank bank = TutPanel<TutBank>(root, 4, "TutBank");
 		bank.MenuArrow1 = shopArrow;
@@ -175,11 +186,14 @@ public static partial class Scenes {
 		missions.menuCollider1 = missionsButton;
 		missions.menuCollider2 = playButton;
 		missions.MenuPopup = menuPopup;
+		Build.Button(missions.skipButton, missions.gameObject, "SkipMission");
+		Build.Button(Build.Obj("YesButton", missions.skipPopup), missions.gameObject, "Yes");
 
 		TutPowerSelect power = Build.Fill(TutPanel<TutPowerSelect>(root, 15, "TutPowerSelect"));
 		power.selSprite.SetActive(false);
 		power.powerButton.SetActive(false);
 		power.playButton.SetActive(false);
+		Build.Button(power.playButton, power.gameObject, "Play");
 
 		TutPanel<TutExit>(root, 7, "TutExit");
 	}

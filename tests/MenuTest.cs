@@ -68,12 +68,18 @@ public class MenuTest : GameTest {
 	public void OfferOpensOnceAfter900SecondsAndSellsABoostForCoins() {
 		Set("statsSurviveTimeCounter", 1000);
 		Set("coinsTotal", 500);
-		Assert.Contains("panels: HotDeals,", Menu());
-		Assert.Equal(1000, Get("hotDealsCounter"));
-		Assert.Contains("panels: Main,", Play("tap HotDeals Buy1\nshow"));
-		Assert.Equal(new[] { 300, 1 }, new[] { Get("coinsTotal"), Get("power1Amount") });
-		Restart("Menu");
-		Assert.DoesNotContain("HotDeals", Play("run 0.1\nshow"));
+		Environment.SetEnvironmentVariable("GAME_SEED", "2");
+		try {
+			Assert.Contains("panels: HotDeals,", Menu());
+			Assert.Equal(1000, Get("hotDealsCounter"));
+			Assert.Contains("hidden or locked", Play("tap HotDeals BuyCoins3"));
+			Assert.Contains("panels: Main,", Play("tap HotDeals Buy1\nshow"));
+			Assert.Equal(new[] { 300, 1 }, new[] { Get("coinsTotal"), Get("power1Amount") });
+			Restart("Menu");
+			Assert.DoesNotContain("HotDeals", Play("run 0.1\nshow"));
+		} finally {
+			Environment.SetEnvironmentVariable("GAME_SEED", null);
+		}
 	}
 
 	[Fact]

@@ -167,6 +167,25 @@ public class RunTests : GameTest {
 	}
 
 	[Fact]
+	public void HiddenOrLockedButtonsRefuseThePress() {
+		Set("revivesTotal", 0);
+		Play();
+		Crash();
+		Assert.Contains("button RevivePopup Revive is hidden or locked", Cmd("tap RevivePopup Revive"));
+		Assert.True(Stats.instance.isDead);
+		Set("coinsTotal", 100);
+		Set("dailyReward", System.DateTime.Now.DayOfYear);
+		Boot("Menu");
+		Assert.Contains("button Upgrades Buy1 is hidden or locked", Cmd("run 0.1") + Cmd("tap Main Shop") + Cmd("tap Upgrades Buy1"));
+		Assert.Equal(new[] { 100, 0 }, new[] { Get("coinsTotal"), Get("upgradeLevel0") });
+		Assert.Contains("button Missions Yes is hidden or locked", Cmd("key Escape") + Cmd("tap Main Missions") + Cmd("tap Missions Skip1") + Cmd("tap Missions Yes"));
+		Assert.Equal(100, Get("coinsTotal"));
+		Boot("TutorialMenu");
+		Assert.Contains("button MenuRoot SetActive is hidden or locked", Cmd("tap MenuRoot SetActive 9"));
+		Assert.Contains("panels: TopPanel, TutMain, GarageArrow", Cmd("show"));
+	}
+
+	[Fact]
 	public void PauseAndResults() {
 		Set("coinsTotal", 100);
 		Play();
@@ -178,7 +197,7 @@ public class RunTests : GameTest {
 		Put(PickUps.instance.coin, 6);
 		Cmd("run 1");
 		Crash();
-		Cmd("tap RevivePopup Skip");
+		Cmd("tap RevivePopup ResumeButton");
 		int score = (int)Stats.instance.currScore;
 		string s = Cmd("run 3") + Cmd("show");
 		Assert.Contains("panels: ScoreCount", s);

@@ -112,6 +112,10 @@ public class TutorialTests : GameTest {
 	public void MenuTutorial_AmazonBoostsSkipTheBank_ExitGoesToTheMenu() {
 		Boot("TutorialMenu");
 		PlatformSettings.billing = PlatformSettings.BillingSystem.AmazonPPD;
+		Cmd("tap MenuRoot SetActive 1");
+		Cmd("tap MenuRoot SetActive 13");
+		Cmd("tap TutGarage Buy");
+		Cmd("tap TutGarage ToMenu");
 		Cmd("tap MenuRoot SetActive 9");
 		Cmd("tap MenuRoot SetActive 10");
 		Cmd("tap TutBoosts Buy");
@@ -121,7 +125,7 @@ public class TutorialTests : GameTest {
 		PlatformSettings.billing = PlatformSettings.BillingSystem.None;
 		Cmd("key Escape");
 		Cmd("key Escape");
-		{ string sh = Show(); Assert.True(sh.Contains("GarageArrow, MissionsArrow"), sh); }
+		{ string sh = Show(); Assert.True(sh.Contains("TutMain, MissionsArrow"), sh); }
 		Cmd("key Escape");
 		{ string sh = Show(); Assert.True(sh.Contains("TutExit"), sh); }
 		Cmd("tap TutExit Exit");
