@@ -57,7 +57,7 @@ public static partial class Scenes {
 	/// <summary>What Splash's loading sets up, when the start begins at a later scene.</summary>
 	static void Services() {
 		if (GameObject.Find("BillingManager") != null) return;
-		LanguagePack.Create(new MemoryStream(((TextAsset)Resources.Load("gameTexts")).bytes), 0);
+		LanguagePack.Create(new MemoryStream(((TextAsset)Resources.Load("gameTexts")).bytes), Loading.LanguageID());
 		PlatformSettings.Init();
 		AdrenalineRushSocialScript.Init();
 		SocialInterface.Activate();
@@ -78,6 +78,8 @@ public static partial class Scenes {
 
 	static void MainPanel(GameObject p) {
 		Main m = p.AddComponent<Main>();
+		foreach (string b in new[] { "Play", "Garage", "Shop", "Missions", "Options", "Profile", "Bank" })
+			Build.Label(b.ToLower() + "Label", p).gameObject.AddComponent<SetLabelText>().stringID = "TID_" + b.ToUpper();
 		m.DailyReward = Build.Panel("DailyReward", p, false);
 		DailyReward d = Build.Fill(m.DailyReward.AddComponent<DailyReward>());
 		d.rewards = Build.Objs("reward", 3, d.gameObject, false);

@@ -27,7 +27,8 @@ public static partial class Scenes {
 	/// <summary>The loading panel a scene shows while the next one loads.</summary>
 	static GameObject LoadingPanel() {
 		GameObject loading = Build.Panel("LoadingPanel", null, false);
-		Build.Label("loadingLabel", loading, LanguagePack.GetTranslatedString("TID_LOADING"));
+		Build.Label("loadingLabel", loading).gameObject.AddComponent<SetLabelText>().stringID = "TID_LOADING";
+		Build.Label("tipLabel", loading).gameObject.AddComponent<SetLabelRandomTip>();
 		return loading;
 	}
 

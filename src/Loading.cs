@@ -26,21 +26,7 @@ public class Loading : MonoBehaviour
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         AudioListener.volume =  PlayerPrefs.GetFloat("SoundVolume", 1.0f);
 
-        int id = 0;
-        string SystemLanguageString = Application.systemLanguage.ToString();
-
-		if(SystemLanguageString == "German") 
-			id = 1;
-        else if(SystemLanguageString == "French")
-            id = 2;
-        else if(SystemLanguageString == "Italian")
-            id = 3;
-        else if(SystemLanguageString == "Spanish")
-            id = 4;
-        else if(SystemLanguageString == "Portuguese")
-            id = 5;
-        else
-            id = 0;
+        int id = LanguageID();
 
         // Build the language pack for the translator to use
         TextAsset stream = (TextAsset)Resources.Load("gameTexts");
@@ -72,6 +58,26 @@ public class Loading : MonoBehaviour
 		AdsManager.Init();
 		
 		Invoke("Load",5f);
+    }
+
+    public static int LanguageID()
+    {
+        int id = 0;
+        string SystemLanguageString = Application.systemLanguage.ToString();
+
+		if(SystemLanguageString == "German") 
+			id = 1;
+        else if(SystemLanguageString == "French")
+            id = 2;
+        else if(SystemLanguageString == "Italian")
+            id = 3;
+        else if(SystemLanguageString == "Spanish")
+            id = 4;
+        else if(SystemLanguageString == "Portuguese")
+            id = 5;
+        else
+            id = 0;
+        return id;
     }
 
     private void Load()

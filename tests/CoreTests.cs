@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +53,15 @@ public class CoreTests : GameTest {
 			Restart("Splash");
 			Cmd("run 5");
 			Assert.Contains("loadingLabel: Wird geladen...", Cmd("show"));
+			Set("tutorial", 1);
+			Set("dailyReward", DateTime.Now.DayOfYear);
+			Cmd("run 5");
+			Assert.Contains("playLabel: " + LanguagePack.GetTranslatedString("TID_PLAY"), Cmd("show"));
+			Assert.NotEqual("Play", LanguagePack.GetTranslatedString("TID_PLAY"));
+			string s = Cmd("tap Main Stage") + Cmd("show");
+			Assert.Contains(Enumerable.Range(1, 18).Select(i => "tipLabel: " + LanguagePack.GetTranslatedString("TID_TIP_" + i)), s.Contains);
+			Restart("Menu");
+			Assert.Contains("loadingLabel: Wird geladen...", Cmd("tap Main Stage") + Cmd("show"));
 		} finally {
 			CultureInfo.CurrentUICulture = was;
 		}
