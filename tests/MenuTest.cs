@@ -186,6 +186,7 @@ public class MenuTest : GameTest {
 		Set("coinsTotal", 100);
 		string s = Menu("tap Main Shop\ntap Upgrades Bank\ntap Bank BuyCoins1\ntap Bank AdForCoins\nshow");
 		Assert.Contains("bankPrice4: " + Tid("TID_BUY"), s);
+		Assert.Contains("Google billing: purchase of coins_small requested, left unpaid", s);
 		Assert.Contains("Vungle: video ad played", s);
 		Assert.Equal(300, Get("coinsTotal"));
 	}

@@ -18,6 +18,7 @@ public static class AmazonIAP {
 
 	/// <summary>The store answers unpaid: no event follows.</summary>
 	public static void initiatePurchaseRequest(string sku) {
+		UnityEngine.Debug.Log("Amazon IAP: purchase of " + sku + " requested, left unpaid");
 	}
 }
 

@@ -44,6 +44,7 @@ namespace mp {
 
 		/// <summary>The store answers unpaid: no payment message follows.</summary>
 		public static void MakePayment(PaymentRequest request) {
+			UnityEngine.Debug.Log("Fortumo: payment for " + request.productName + " requested, left unpaid");
 		}
 
 		/// <summary>The id of the next payment message, or 0 when there is none.</summary>

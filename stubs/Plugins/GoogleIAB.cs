@@ -23,6 +23,7 @@ public static class GoogleIAB {
 
 	/// <summary>The store answers unpaid: no event follows.</summary>
 	public static void purchaseProduct(string sku) {
+		UnityEngine.Debug.Log("Google billing: purchase of " + sku + " requested, left unpaid");
 	}
 
 	public static void consumeProduct(string sku) {

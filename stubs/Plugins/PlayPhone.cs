@@ -48,6 +48,7 @@ namespace PlayPhone {
 
 		/// <summary>The store answers unpaid: no event follows.</summary>
 		public static void Purchase(string id) {
+			Debug.Log("PlayPhone billing: purchase of " + id + " requested, left unpaid");
 		}
 
 		/// <summary>Nothing was bought, so nothing is restored.</summary>
