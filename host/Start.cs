@@ -20,6 +20,14 @@ public static class Start {
 	public static void Command(string line) {
 		string[] w = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
+		try {
+			Do(w);
+		} catch (Exception e) {
+			Console.WriteLine("cannot do '" + line.Trim() + "': " + e.Message);
+		}
+	}
+
+	static void Do(string[] w) {
 		switch (w[0]) {
 			case "run": PlayerLoop.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 			case "tap": Tap(w[1], w[2], w.Length > 3 ? w[3] : null); break;
@@ -57,6 +65,9 @@ public static class Start {
 		int i;
 		float f;
 		if (arg == null) return null;
+		string[] xy = arg.Split(',');
+		float y;
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out f) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) return new Vector2(f, y);
 		if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
 		if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
 		if (arg == "true" || arg == "false") return arg == "true";
@@ -74,6 +85,6 @@ public static class Start {
 		Console.WriteLine("scene: " + Application.loadedLevelName);
 		Console.WriteLine("panels: " + string.Join(", ", Scenes.Panels.Where(p => p && p.activeInHierarchy).Select(p => p.name)));
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
-			if (l.gameObject.activeInHierarchy && l.alpha > 0 && !string.IsNullOrEmpty(l.text)) Console.WriteLine("  " + l.name + ": " + l.text);
+			if (l.gameObject.activeInHierarchy && l.enabled && l.alpha > 0 && !string.IsNullOrEmpty(l.text)) Console.WriteLine("  " + l.name + ": " + l.text);
 	}
 }

@@ -14,10 +14,13 @@ public abstract class GameTest : IDisposable {
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".txt");
 	readonly TextWriter stdout = Console.Out;
 	protected readonly StringWriter output = new StringWriter();
+	readonly TextWriter stderr = Console.Error;
+	readonly StringWriter errors = new StringWriter();
 
 	protected GameTest() {
 		Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
 		Console.SetOut(output);
+		Console.SetError(errors);
 		PlayerLoop.Reset();
 		FreshStatics();
 	}
@@ -61,6 +64,8 @@ public abstract class GameTest : IDisposable {
 
 	public void Dispose() {
 		Console.SetOut(stdout);
+		Console.SetError(stderr);
 		if (File.Exists(prefs)) File.Delete(prefs);
+		Assert.True(errors.ToString() == "", "a script threw: " + errors);
 	}
 }

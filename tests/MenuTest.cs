@@ -132,6 +132,8 @@ public class MenuTest : GameTest {
 		Assert.Contains("reqRankLabel: 5", s);
 		Assert.Contains("statLabel0: 1.2", s);
 		Assert.True(On("BuyButton"));
+		Assert.Contains("cannot do 'tap Spin OnDrag 10'", Play("tap Spin OnDrag 10\ntap Spin OnDrag 10,0"));
+		Assert.Equal(2, Garage.instance.camPoints[1].eulerAngles.y, 2);
 		Assert.Contains("panels: Main,", Play("tap Garage Buy\ntap Garage Select\nshow"));
 		Assert.Equal(new[] { 500, 1, 1 }, new[] { Get("coinsTotal"), Get("isCarUnlocked1"), Get("currCar") });
 	}
@@ -267,6 +269,10 @@ public class MenuTest : GameTest {
 		Assert.True(On("LeaderboardsButton") && !On("notConnectedLabel"));
 		Assert.Contains("Play Games: leaderboard ", s);
 		for (int i = 0; i < 5; i++) Assert.Contains("Reporting score " + (11 + i) + " on leaderboard YOUR_GOOGLE_LEADERBOARD_ID_" + (i + 1), output.ToString());
+		Set("tutorial", 1);
+		Restart("SelectTestPlatform");
+		s = Play("tap social selection GameCircle\ntap SelectTestPlatform Accept\nrun 9.5\ntap Main Profile\nrun 0.1\ntap Profile Leaderboards\ntap Profile Achievements");
+		Assert.Contains("Local: no leaderboard scores\nLocal: no achievements", s);
 	}
 
 	[Fact]

@@ -247,8 +247,8 @@ public class RunTests : GameTest {
 	[Fact]
 	public void ScreenEffects() {
 		Play();
-		string s = Cmd("run 6") + Cmd("show");
-		Assert.Contains("FPS", s);
+		Assert.DoesNotContain("FPS", Cmd("run 6") + Cmd("show"));
+		Assert.Contains("FPS", Object.FindObjectOfType<HUDFPS>().guiText.text);
 		Transform street = Object.FindObjectsOfType<GateClose>().Select(g => g.transform.parent).First(t => t.GetComponentInChildren<RotateObject>().started);
 		Assert.Equal(0, street.Find("gate").localEulerAngles.x, 1);
 		Assert.NotEqual(Quaternion.identity, street.Find("fan").localRotation);

@@ -262,8 +262,8 @@ namespace UnityEngine {
 			try {
 				r = m.Invoke(b, args);
 			} catch (TargetInvocationException e) {
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
+				Console.Error.WriteLine(e.InnerException);
+				return null;
 			}
 			if (r is IEnumerator) {
 				Coroutine c = PlayerLoop.StartCoroutine(b, (IEnumerator)r);

@@ -44,7 +44,7 @@ namespace UnityEngine {
 			PlayerPrefs.Reload();
 			Random.Reseed();
 			Resources.prefabs.Clear();
-			Social.Active = null;
+			Social.Active = new SocialPlatforms.Local();
 			AudioListener.volume = 1;
 		}
 
@@ -214,7 +214,9 @@ namespace UnityEngine {
 			c.frame = Time.frameCount;
 			while (c.stack.Count > 0) {
 				IEnumerator e = c.stack.Peek();
-				if (!e.MoveNext()) { c.stack.Pop(); continue; }
+				bool more;
+				try { more = e.MoveNext(); } catch (Exception x) { Console.Error.WriteLine(x); c.stack.Clear(); break; }
+				if (!more) { c.stack.Pop(); continue; }
 				object y = e.Current;
 				if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
 				if (y is WaitForSeconds) c.waiting = Time.time + ((WaitForSeconds)y).seconds;

@@ -1,4 +1,4 @@
-// Helper for the sign-in stand-ins (Play Games, GameCircle, PlayPhone's MyPlay): keeps reported scores and achievement progress in memory and prints them.
+// Helper for the engine's local social platform and the sign-in stand-ins (Play Games, GameCircle, PlayPhone's MyPlay): keeps reported scores and achievement progress in memory and prints them.
 using System.Collections.Generic;
 using UnityEngine;
 
