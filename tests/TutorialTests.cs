@@ -20,7 +20,7 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
-	public void Job28_FirstRunIsTheTutorial() {
+	public void FirstRunIsTheTutorial() {
 		FirstRunPastIntro();
 		for (int i = 0; i < 40 && !System.Array.Exists(Object.FindObjectsOfType<BotCar>(), c => Mathf.Abs(c.transform.position.z - PlayerInit.instance.transform.position.z) < 2); i++) Cmd("run 0.25");
 		Cmd("hold right");
@@ -36,7 +36,7 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
-	public void TutorialRun_HintAtSeventhPieceWithoutTakedown_NoIntroOnReplay() {
+	public void TutorialRunHintsAtTheSeventhPieceWithoutATakedownAndReplaysWithoutTheIntro() {
 		FirstRunPastIntro();
 		for (int i = 0; i < 40 && TrackBuilder.instance.tutCounter < 6; i++) Cmd("run 0.5");
 		Assert.DoesNotContain("TakedownHint", Show());
@@ -49,7 +49,7 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
-	public void Job29_SecondTutorialRunEndsWithTheEndPanel() {
+	public void SecondTutorialRunEndsWithTheEndPanel() {
 		Boot("TutorialGameplay2");
 		Cmd("run 3.5");
 		Cmd("tap HUD Power1Button");
@@ -65,7 +65,7 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
-	public void Job30_MenuTutorialBuysAndPlays() {
+	public void MenuTutorialBuysAndPlays() {
 		Boot("TutorialMenu");
 		PlatformSettings.billing = PlatformSettings.BillingSystem.Google;
 		Cmd("run 1");
@@ -109,7 +109,7 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
-	public void MenuTutorial_AmazonBoostsSkipTheBank_ExitGoesToTheMenu() {
+	public void MenuTutorialUnderAmazonSkipsTheBankAndExitGoesToTheMenu() {
 		Boot("TutorialMenu");
 		PlatformSettings.billing = PlatformSettings.BillingSystem.AmazonPPD;
 		Cmd("tap MenuRoot SetActive 1");
@@ -134,7 +134,7 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
-	public void SecondTutorialRun_PauseHoldsAndExitsToTheMenu() {
+	public void SecondTutorialRunPauseHoldsAndExitsToTheMenu() {
 		Boot("TutorialGameplay2");
 		Cmd("run 5");
 		Cmd("key Escape");
