@@ -97,12 +97,12 @@ namespace UnityEngine {
 	/// <summary>Forwards to Social.Active, the local platform unless another was made active.</summary>
 	public static class Social {
 		public static ISocialPlatform Active = new Local();
-		public static ILocalUser localUser { get { return Active == null ? null : Active.localUser; } }
-		public static void ReportScore(long score, string board, Action<bool> callback) { if (Active != null) Active.ReportScore(score, board, callback); }
-		public static void ReportProgress(string id, double progress, Action<bool> callback) { if (Active != null) Active.ReportProgress(id, progress, callback); }
-		public static void LoadAchievements(Action<IAchievement[]> callback) { if (Active != null) Active.LoadAchievements(callback); }
-		public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { if (Active != null) Active.LoadAchievementDescriptions(callback); }
-		public static void ShowAchievementsUI() { if (Active != null) Active.ShowAchievementsUI(); }
-		public static void ShowLeaderboardUI() { if (Active != null) Active.ShowLeaderboardUI(); }
+		public static ILocalUser localUser { get { return Active.localUser; } }
+		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
+		public static void ReportProgress(string id, double progress, Action<bool> callback) { Active.ReportProgress(id, progress, callback); }
+		public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
+		public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { Active.LoadAchievementDescriptions(callback); }
+		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
+		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
 	}
 }
