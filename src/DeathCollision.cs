@@ -88,12 +88,12 @@ public class DeathCollision : MonoBehaviour
 			if (dirVec.x > 0.1f)
 			{
 				rigidbody.angularVelocity += transform.forward * 1;
-				rigidbody.angularVelocity = transform.up * 6;
+				rigidbody.angularVelocity += transform.up * 6;
 			}
 			else if (dirVec.x < -0.1f)
 			{
 				rigidbody.angularVelocity += transform.forward * -1;
-				rigidbody.angularVelocity = transform.up * -6;
+				rigidbody.angularVelocity += transform.up * -6;
 			}
 			rigidbody.angularVelocity += transform.right * 1;
 			particleSmoke.Play();

@@ -66,6 +66,10 @@ public class PickUps : MonoBehaviour {
 		slowmoAmount = PlayerPrefs.GetInt ("slowmoAmount", 0);
 	}
 	
+	void OnDestroy() {
+		GameEvents.PlayerDeath -= OnPlayerDeath;
+	}
+	
 	// Update is called once per frame
 	void Update () {
 		coinTimer = Mathf.MoveTowards (coinTimer, 0, Time.deltaTime);
@@ -163,6 +167,10 @@ public class PickUps : MonoBehaviour {
 			shieldParticleSuper.SetActive (true);
 			nitroParticleSuper.Play ();
 		} else {
+			if (nitroParticleSuper != null && nitroParticleSuper.isPlaying) {
+				shieldParticleSuper.SetActive (false);
+				nitroParticleSuper.Stop ();
+			}
 			shieldParticle.SetActive (true);
 			nitroParticle.Play ();
 		}
@@ -209,7 +217,8 @@ public class PickUps : MonoBehaviour {
 		Stats.instance.slowmoStartCounter ++;
 		slowmoTimer = slowmoDuration;
 		slowmoParticle.Play ();
-		slowmoSpeed = Movement.instance.speed;
+		if (slowmoSpeed == 0)
+			slowmoSpeed = Movement.instance.speed;
 
 		GameEvents.OnSlowmoStart();
 	}

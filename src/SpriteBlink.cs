@@ -22,6 +22,6 @@ public class SpriteBlink : MonoBehaviour
 	{
 		// A full pulse lasts 2/rate seconds, and offset shifts its phase.
 		timer = rate * Time.realtimeSinceStartup + offset;
-		sprite.alpha = 0.5f + Mathf.Cos(timer * 3.1415f);
+		sprite.alpha = 0.5f + 0.5f * Mathf.Cos(timer * 3.1415f);
 	}
 }

@@ -14,7 +14,7 @@ public class TimeManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Time.timeScale = Mathf.MoveTowards(Time.timeScale,timeScale,speed*Time.deltaTime);
+		Time.timeScale = Mathf.MoveTowards(Time.timeScale,timeScale,speed*Time.unscaledDeltaTime);
 	}
 	
 	public void SetTarget(float timeScale,float speed)

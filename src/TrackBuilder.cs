@@ -109,7 +109,7 @@ public class TrackBuilder : MonoBehaviour
             {
                 do
                 {
-                    id = Random.Range(2, Forward.Count);
+                    id = Random.Range(2, Forward.Count - 1);
                 } while (id == lastTrackID || id == lastTrackID2 || id == lastTrackID3 || id == lastTrackID4);
                 lastTrackID4 = lastTrackID3;
                 lastTrackID3 = lastTrackID2;
@@ -423,6 +423,7 @@ public class TrackBuilder : MonoBehaviour
                 currTrackObj.GetComponent<Track>().scenario = currScenario;
                 currTrackObj.GetComponent<Track>().id = id;
                 currTrackObj.GetComponent<Track>().isTunnel = true;
+                currTrack = currTrackObj.GetComponent<Track>();
                 SpawnBackground();
             }
         }
@@ -440,6 +441,7 @@ public class TrackBuilder : MonoBehaviour
                 currTrackObj = Instantiate(go, pos, rot) as GameObject;
                 currTrackObj.GetComponent<Track>().scenario = currScenario;
                 currTrackObj.GetComponent<Track>().id = id;
+                currTrack = currTrackObj.GetComponent<Track>();
                 SpawnBackground();
             }
         }

@@ -78,7 +78,7 @@ public class TutTrackBuilder : MonoBehaviour {
 
             } else {
                 do {
-                    rnd = UnityEngine.Random.Range(2, Forward.Count);
+                    rnd = UnityEngine.Random.Range(2, Forward.Count - 1);
                 }
                 while (rnd == lastTrackID || rnd == lastTrackID2 || rnd == lastTrackID3 || rnd == lastTrackID4);
 
@@ -127,6 +127,7 @@ public class TutTrackBuilder : MonoBehaviour {
         } else {
             currTrackObj = Instantiate(go, pos, rot) as GameObject;
             currTrackObj.GetComponent<Track>().id = id;
+            currTrack = currTrackObj.GetComponent<Track>();
             SpawnBackground();
         }
     }

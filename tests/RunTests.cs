@@ -24,7 +24,13 @@ public class RunTests : GameTest {
 
 	[Fact]
 	public void Driving() {
-		Play();
+		Set("tutorial", 1);
+		Boot("1");
+		Cmd("run 0.1");
+		Cmd("tap PowerSelectInGame Play");
+		Cmd("run 0.8");
+		Assert.Equal(1, Time.timeScale);
+		Cmd("run 2.2");
 		float z = PlayerInit.instance.transform.position.z;
 		string s = Cmd("run 12") + Cmd("show");
 		Assert.Contains("panels: HUD", s);
@@ -140,6 +146,10 @@ public class RunTests : GameTest {
 		Assert.True(PickUps.instance.IsSlowmoActive());
 		Assert.True(Movement.instance.speed < speed);
 		Assert.Equal(0, Get("slowmoAmount"));
+		PickUps.instance.SlowmoStart();
+		Cmd("run 6");
+		Assert.False(PickUps.instance.IsSlowmoActive());
+		Assert.True(Movement.instance.speed >= speed);
 	}
 
 	[Fact]

@@ -59,6 +59,9 @@ public class TutorialTests : GameTest {
 		for (int i = 0; i < 40 && TutTrackBuilder.instance.tutCounter < 5; i++) Cmd("run 0.5");
 		Assert.Equal(5, TutTrackBuilder.instance.tutCounter);
 		Assert.Equal(6, Object.FindObjectsOfType<Oil>().Length);
+		foreach (Track t in Object.FindObjectsOfType<Track>())
+			foreach (Transform c in t.transform)
+				if (c.name.StartsWith("Background")) Assert.InRange(c.position.z - t.spawnPointL.position.z, -5, 5);
 		Assert.DoesNotContain("TutEndPanel", Show());
 		Cmd("run 5.5");
 		{ string sh = Show(); Assert.True(sh.Contains("TutEndPanel"), sh); }

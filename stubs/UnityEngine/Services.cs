@@ -9,18 +9,19 @@ using System.Net.Http;
 namespace UnityEngine {
 	public static class Time {
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
-		public static float time, timeScale = 1, realtimeSinceStartup, timeSinceLevelLoad, fixedDeltaTime = 0.02f;
+		public static float time, timeScale = 1, realtimeSinceStartup, timeSinceLevelLoad, fixedDeltaTime = 0.02f, unscaledDeltaTime;
 		public static int frameCount;
 		internal static float frameDelta;
 		internal static bool inFixed;
 		internal static void Advance(float step) {
 			frameCount++;
+			unscaledDeltaTime = step;
 			frameDelta = step * timeScale;
 			time += frameDelta;
 			timeSinceLevelLoad += frameDelta;
 			realtimeSinceStartup += step;
 		}
-		internal static void Reset() { time = realtimeSinceStartup = timeSinceLevelLoad = frameDelta = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { time = realtimeSinceStartup = timeSinceLevelLoad = frameDelta = unscaledDeltaTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
 	public enum KeyCode { None, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Space, Return }
