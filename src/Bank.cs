@@ -119,17 +119,17 @@ buyButtons[3].SetActive(VungleAndroid.isVideoAvailable());
 	
 	private void Boosts()
 	{
-		SendMessageUpwards("SwapActive", 10);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Boosts);
 	}
 	
 	private void Upgrades()
 	{
-		SendMessageUpwards("SwapActive", 9);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Shop);
 	}
 	
 	private void Unlocks()
 	{
-		SendMessageUpwards("SwapActive", 16);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Unlockables);
 	}
 
 	private void BuyRevive()

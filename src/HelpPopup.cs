@@ -26,7 +26,7 @@ public class HelpPopup : MonoBehaviour
 
 	private void OnPress(bool isDown)
 	{
-		if (Time.realtimeSinceStartup - timer > 1f)
+		if (Time.realtimeSinceStartup - timer > waitTime)
 		{
 			gameObject.SetActive(false);
 		}

@@ -85,7 +85,7 @@ public static class LanguagePack {
 	private static string DeSerializeString(BinaryReader dis) {
 		int length = LanguagePack.ReverseInt(dis.ReadInt32());
 		Debug.Log("Length: " + length);
-		byteBuffer = dis.ReadBytes((int)length);
+		byteBuffer = dis.ReadBytes(length);
 		return new string(System.Text.Encoding.UTF8.GetChars(byteBuffer, 0, byteBuffer.Length));
 	}
 	

@@ -160,7 +160,7 @@ public class Main : MonoBehaviour {
 		// The marker is hidden first, then shown if any of the first five cars needs a rank at or
 		// below rankTotal and has no isCarUnlocked flag.
 		for(int i = 0; i < 5; i++) {
-			if(PlayerPrefs.GetInt("rankTotal",1) >= (int)CarStats.carRank[i] && PlayerPrefs.GetInt("isCarUnlocked"+i,0) == 0) {
+			if(PlayerPrefs.GetInt("rankTotal",1) >= CarStats.carRank[i] && PlayerPrefs.GetInt("isCarUnlocked"+i,0) == 0) {
 				NewCarParticle.SetActive(true);
 				break;
 			}

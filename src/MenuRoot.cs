@@ -63,7 +63,7 @@ public class MenuRoot : MonoBehaviour {
 	}
 	
 	void Bank() {
-		SetActive(4);
+		SetActive((int)SettingsManager.MenuType.Bank);
 	}
 	
 	void StartGame() {

@@ -236,7 +236,7 @@ public class PauseMenu : MonoBehaviour {
 			missionIcons[i].spriteName = MissionManager.instance.iconNames[i];
 		}
 
-		if((int)PlatformSettings.social == 0)
+		if(PlatformSettings.social == PlatformSettings.SocialSystem.None)
 		{
 			ShareButtonObj.SetActive(false);
 			ShareButtonObj2.SetActive(false);

@@ -186,7 +186,7 @@ public class PowerSelect : MonoBehaviour {
 	
 	void Shop () {
 	
-		SendMessageUpwards("SetActive", 10);
+		SendMessageUpwards("SetActive", (int)SettingsManager.MenuType.Boosts);
 	
 	}
 	

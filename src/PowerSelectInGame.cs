@@ -52,7 +52,7 @@ public class PowerSelectInGame : MonoBehaviour {
 		instance = this;
 	}
 	void Start () {
-		aspectRatio = (float)Screen.width/(float)Screen.height;
+		aspectRatio = (float)Screen.width/Screen.height;
 		infoStartPos = InfoPanel.localPosition;
 		deltaTime = Time.realtimeSinceStartup;
 		

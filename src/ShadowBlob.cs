@@ -48,12 +48,12 @@ public class ShadowBlob : MonoBehaviour {
 				if (vec.x > 90) {
 					vec.x = 180 - vec.x;
 				}
-				vec.x = Mathf.Max(Mathf.Cos(vec.x *0.017453293f), 0.75f) * scale.x;
+				vec.x = Mathf.Max(Mathf.Cos(vec.x *Mathf.Deg2Rad), 0.75f) * scale.x;
 				vec.z = Vector3.Angle(target.forward, transform.forward);
 				if (vec.z > 90) {
 					vec.z = 180 - vec.z;
 				}
-				vec.z = Mathf.Max(Mathf.Cos(vec.z *0.017453293f), 0.75f) * scale.z;
+				vec.z = Mathf.Max(Mathf.Cos(vec.z *Mathf.Deg2Rad), 0.75f) * scale.z;
 				vec.y = 1 * scale.y;
 				transform.localScale = vec;
 			}

@@ -123,7 +123,7 @@ public class SpecialsManager : MonoBehaviour
 		}
 		else if(specialRunning == 3)
 		{
-			policeClashBar.fillAmount = ((float)ArmoredCar.hitCounter / (float)ArmoredCar.hitMax);
+			policeClashBar.fillAmount = ((float)ArmoredCar.hitCounter / ArmoredCar.hitMax);
 		}
 		
 		if(Stats.instance.isDead)

@@ -49,6 +49,6 @@ public class TutBoosts : MonoBehaviour
 
     void Bank()
     {
-        SendMessageUpwards("SwapActive", 4);
+        SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Bank);
     }
 }

@@ -39,15 +39,15 @@ public class Unlocks : MonoBehaviour {
 	}
 	
 	void Boosts() {
-		SendMessageUpwards("SwapActive", 10);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Boosts);
 	}
 	
 	void Upgrades() {
-		SendMessageUpwards("SwapActive", 9);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Shop);
 	}
 	
 	void Bank() {
-		SendMessageUpwards("SwapActive", 4);
+		SendMessageUpwards("SwapActive", (int)SettingsManager.MenuType.Bank);
 	}
 	
 	void Buy1() {
