@@ -52,28 +52,28 @@ if (intensity < 0f)
 return -1;
 }
 // With maxMarks 1024 and numMarks 1029 this writes slot 5, replacing the sixth mark ever added.
-markSection markSection = this.skidmarks[this.numMarks % this.maxMarks];
-markSection.pos = pos + normal * this.groundOffset;
-markSection.normal = normal;
-markSection.intensity = intensity;
-markSection.lastIndex = lastIndex;
+markSection section = this.skidmarks[this.numMarks % this.maxMarks];
+section.pos = pos + normal * this.groundOffset;
+section.normal = normal;
+section.intensity = intensity;
+section.lastIndex = lastIndex;
 if (lastIndex != -1)
 {
-markSection markSection2 = this.skidmarks[lastIndex % this.maxMarks];
-Vector3 vector = markSection.pos - markSection2.pos;
+markSection prevSection = this.skidmarks[lastIndex % this.maxMarks];
+Vector3 direction = section.pos - prevSection.pos;
 // Crossing the travel direction with the surface normal gives the sideways axis, and the two edges
 // lie half a width to each side of the centre.
-Vector3 normalized = Vector3.Cross(vector, normal).normalized;
-markSection.posl = markSection.pos + normalized * this.markWidth * 0.5f;
-markSection.posr = markSection.pos - normalized * this.markWidth * 0.5f;
-markSection.tangent = new Vector4(normalized.x, normalized.y, normalized.z, 1.0f);
+Vector3 sideways = Vector3.Cross(direction, normal).normalized;
+section.posl = section.pos + sideways * this.markWidth * 0.5f;
+section.posr = section.pos - sideways * this.markWidth * 0.5f;
+section.tangent = new Vector4(sideways.x, sideways.y, sideways.z, 1.0f);
 // The first section of a strip had no direction of its own, so it takes the new section's tangent
 // and edge points.
-if (markSection2.lastIndex == -1) 
+if (prevSection.lastIndex == -1) 
 {
-markSection2.tangent = markSection.tangent;
-markSection2.posl = markSection.pos + normalized * this.markWidth * 0.5f;
-markSection2.posr = markSection.pos - normalized * this.markWidth * 0.5f;
+prevSection.tangent = section.tangent;
+prevSection.posl = section.pos + sideways * this.markWidth * 0.5f;
+prevSection.posr = section.pos - sideways * this.markWidth * 0.5f;
 }
 }
 this.numMarks++;
@@ -91,68 +91,68 @@ return;
 this.updated = false;
 Mesh mesh = ((MeshFilter)base.GetComponent(typeof(MeshFilter))).mesh;
 mesh.Clear();
-int num = 0;
+int quadCount = 0;
 for (int i = 0; i < this.numMarks && i < this.maxMarks; i++)
 {
 // A section is drawn only if its predecessor's running index exceeds numMarks - maxMarks; with
 // numMarks 1030 and maxMarks 1024, that index must be above 6.
 if (this.skidmarks[i].lastIndex != -1 && this.skidmarks[i].lastIndex > this.numMarks - this.maxMarks)
 {
-num++;
+quadCount++;
 }
 }
-Vector3[] array = new Vector3[num * 4];
-Vector3[] array2 = new Vector3[num * 4];
-Vector4[] array3 = new Vector4[num * 4];
-Color[] array4 = new Color[num * 4];
-Vector2[] array5 = new Vector2[num * 4];
-int[] array6 = new int[num * 6];
-num = 0;
+Vector3[] vertices = new Vector3[quadCount * 4];
+Vector3[] normals = new Vector3[quadCount * 4];
+Vector4[] tangents = new Vector4[quadCount * 4];
+Color[] colors = new Color[quadCount * 4];
+Vector2[] uvs = new Vector2[quadCount * 4];
+int[] triangles = new int[quadCount * 6];
+quadCount = 0;
 for (int j = 0; j < this.numMarks && j < this.maxMarks; j++)
 {
 if (this.skidmarks[j].lastIndex != -1 && this.skidmarks[j].lastIndex > this.numMarks - this.maxMarks)
 {
-markSection markSection = this.skidmarks[j];
-markSection markSection2 = this.skidmarks[markSection.lastIndex % this.maxMarks];
-array[num * 4] = markSection2.posl;
-array[num * 4 + 1] = markSection2.posr;
-array[num * 4 + 2] = markSection.posl;
-array[num * 4 + 3] = markSection.posr;
-array2[num * 4] = markSection2.normal;
-array2[num * 4 + 1] = markSection2.normal;
-array2[num * 4 + 2] = markSection.normal;
-array2[num * 4 + 3] = markSection.normal;
-array3[num * 4] = markSection2.tangent;
-array3[num * 4 + 1] = markSection2.tangent;
-array3[num * 4 + 2] = markSection.tangent;
-array3[num * 4 + 3] = markSection.tangent;
-array4[num * 4] = new Color(0.0f, 0.0f, 0.0f, markSection2.intensity);
-array4[num * 4 + 1] = new Color(0.0f, 0.0f, 0.0f, markSection2.intensity);
-array4[num * 4 + 2] = new Color(0.0f, 0.0f, 0.0f, markSection.intensity);
-array4[num * 4 + 3] = new Color(0.0f, 0.0f, 0.0f, markSection.intensity);
-array5[num * 4] = new Vector2(0.0f, 0.0f);
-array5[num * 4 + 1] = new Vector2(1f, 0.0f);
-array5[num * 4 + 2] = new Vector2(0.0f, 1f);
-array5[num * 4 + 3] = new Vector2(1f, 1f);
+markSection section = this.skidmarks[j];
+markSection prevSection = this.skidmarks[section.lastIndex % this.maxMarks];
+vertices[quadCount * 4] = prevSection.posl;
+vertices[quadCount * 4 + 1] = prevSection.posr;
+vertices[quadCount * 4 + 2] = section.posl;
+vertices[quadCount * 4 + 3] = section.posr;
+normals[quadCount * 4] = prevSection.normal;
+normals[quadCount * 4 + 1] = prevSection.normal;
+normals[quadCount * 4 + 2] = section.normal;
+normals[quadCount * 4 + 3] = section.normal;
+tangents[quadCount * 4] = prevSection.tangent;
+tangents[quadCount * 4 + 1] = prevSection.tangent;
+tangents[quadCount * 4 + 2] = section.tangent;
+tangents[quadCount * 4 + 3] = section.tangent;
+colors[quadCount * 4] = new Color(0.0f, 0.0f, 0.0f, prevSection.intensity);
+colors[quadCount * 4 + 1] = new Color(0.0f, 0.0f, 0.0f, prevSection.intensity);
+colors[quadCount * 4 + 2] = new Color(0.0f, 0.0f, 0.0f, section.intensity);
+colors[quadCount * 4 + 3] = new Color(0.0f, 0.0f, 0.0f, section.intensity);
+uvs[quadCount * 4] = new Vector2(0.0f, 0.0f);
+uvs[quadCount * 4 + 1] = new Vector2(1f, 0.0f);
+uvs[quadCount * 4 + 2] = new Vector2(0.0f, 1f);
+uvs[quadCount * 4 + 3] = new Vector2(1f, 1f);
 // Vertices run previous left, previous right, current left, current right, and the quad's two
 // triangles are (0,2,1) and (2,3,1) counted from its first vertex.
-array6[num * 6] = num * 4;
-array6[num * 6 + 2] = num * 4 + 1;
-array6[num * 6 + 1] = num * 4 + 2;
-array6[num * 6 + 3] = num * 4 + 2;
-array6[num * 6 + 5] = num * 4 + 1;
-array6[num * 6 + 4] = num * 4 + 3;
-num++;
+triangles[quadCount * 6] = quadCount * 4;
+triangles[quadCount * 6 + 2] = quadCount * 4 + 1;
+triangles[quadCount * 6 + 1] = quadCount * 4 + 2;
+triangles[quadCount * 6 + 3] = quadCount * 4 + 2;
+triangles[quadCount * 6 + 5] = quadCount * 4 + 1;
+triangles[quadCount * 6 + 4] = quadCount * 4 + 3;
+quadCount++;
 }
 }
 // Vertices are assigned after Clear and before triangles, because Unity checks triangle indices
 // against the current vertex count.
-mesh.vertices = array;
-mesh.normals = array2;
-mesh.tangents = array3;
-mesh.triangles = array6;
-mesh.colors = array4;
-mesh.uv = array5;
+mesh.vertices = vertices;
+mesh.normals = normals;
+mesh.tangents = tangents;
+mesh.triangles = triangles;
+mesh.colors = colors;
+mesh.uv = uvs;
 }
 
 private class markSection

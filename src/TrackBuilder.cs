@@ -456,28 +456,28 @@ public class TrackBuilder : MonoBehaviour
         }
         else
         {
-            int id = Random.Range(0, 5);
-            int id2 = 0;
+            int direction = Random.Range(0, 5);
+            int trackID = 0;
 
-            if (currTrack.type != 0 || id > 2)
-                id = 0;
-            else if (id == 1 && currTurn == -1)
-                id = 2;
-            else if (id == 2 && currTurn == 1)
-                id = 1;
+            if (currTrack.type != 0 || direction > 2)
+                direction = 0;
+            else if (direction == 1 && currTurn == -1)
+                direction = 2;
+            else if (direction == 2 && currTurn == 1)
+                direction = 1;
 
             if (forceForward)
             {
-                id = 0;
+                direction = 0;
                 forceForward = false;
                 forceEmpty = false;
             }
 
-            if (id == 0)
+            if (direction == 0)
             {
                 if (forceEmpty)
                 {
-                    id2 = Forward.Count - 1;
+                    trackID = Forward.Count - 1;
                     forceEmpty = false;
                 }
                 else
@@ -488,40 +488,40 @@ public class TrackBuilder : MonoBehaviour
                         {
                             do
                             {
-                                id2 = Random.Range(0, Forward.Count - 1);
-                            } while (id2 == lastTrackID || id2 == lastTrackID2 || id2 == lastTrackID3 || id2 == lastTrackID4);
-                        } while (!canSpawntunnel && id2 == 0);
-                    } while (!canSwitchScenario && id2 == 1);
+                                trackID = Random.Range(0, Forward.Count - 1);
+                            } while (trackID == lastTrackID || trackID == lastTrackID2 || trackID == lastTrackID3 || trackID == lastTrackID4);
+                        } while (!canSpawntunnel && trackID == 0);
+                    } while (!canSwitchScenario && trackID == 1);
                     lastTrackID4 = lastTrackID3;
                     lastTrackID3 = lastTrackID2;
                     lastTrackID2 = lastTrackID;
-                    lastTrackID = id2;
+                    lastTrackID = trackID;
                     forceEmpty = true;
                 }
 
-                Instantiate_Track(Forward[id2], currTrack.end.position, currTrack.end.rotation, id2, false);
-                if (id2 == 0)
+                Instantiate_Track(Forward[trackID], currTrack.end.position, currTrack.end.rotation, trackID, false);
+                if (trackID == 0)
                 {
                     tunnelCounter = 1;
                     isTunnel = true;
                 }
-                else if (id2 == 1)
+                else if (trackID == 1)
                 {
                     SwitchScenario();
                 }
             }
             else
             {
-                if (id == 1)
+                if (direction == 1)
                 {
-                    id2 = Random.Range(0, Left.Count);
-                    Instantiate_Track(Left[id2], currTrack.end.position, currTrack.end.rotation, id2, false);
+                    trackID = Random.Range(0, Left.Count);
+                    Instantiate_Track(Left[trackID], currTrack.end.position, currTrack.end.rotation, trackID, false);
                     currTurn--;
                 }
-                else if (id == 2)
+                else if (direction == 2)
                 {
-                    id2 = Random.Range(0, Right.Count);
-                    Instantiate_Track(Right[id2], currTrack.end.position, currTrack.end.rotation, id2, false);
+                    trackID = Random.Range(0, Right.Count);
+                    Instantiate_Track(Right[trackID], currTrack.end.position, currTrack.end.rotation, trackID, false);
                     currTurn++;
                 }
             }

@@ -223,14 +223,14 @@ public class TutTrackBuilder : MonoBehaviour {
 			return;
 		}
 		
-		Vector3 randPositionCloseL = new Vector3(UnityEngine.Random.Range(-10f, 30f), 0f, UnityEngine.Random.Range(-2f, 2f));
+		Vector3 randPositionCloseR = new Vector3(UnityEngine.Random.Range(-10f, 30f), 0f, UnityEngine.Random.Range(-2f, 2f));
 		rnd = UnityEngine.Random.Range(0, backgroundClose.Count);
-		GameObject bckCR = Instantiate(backgroundClose[rnd], currTrack.spawnPointR.position + randPositionCloseL, currTrack.spawnPointR.rotation) as GameObject;
+		GameObject bckCR = Instantiate(backgroundClose[rnd], currTrack.spawnPointR.position + randPositionCloseR, currTrack.spawnPointR.rotation) as GameObject;
 		bckCR.transform.parent = currTrackObj.transform;
 
-		Vector3 randPositionCloseR = new Vector3(UnityEngine.Random.Range(-30f, 10f), 0f, UnityEngine.Random.Range(-2f, 2f));
+		Vector3 randPositionCloseL = new Vector3(UnityEngine.Random.Range(-30f, 10f), 0f, UnityEngine.Random.Range(-2f, 2f));
 		rnd = UnityEngine.Random.Range(0, backgroundClose.Count);
-		GameObject bckCL = Instantiate(backgroundClose[rnd], currTrack.spawnPointL.position + randPositionCloseR, currTrack.spawnPointL.rotation) as GameObject;
+		GameObject bckCL = Instantiate(backgroundClose[rnd], currTrack.spawnPointL.position + randPositionCloseL, currTrack.spawnPointL.rotation) as GameObject;
 		bckCL.transform.parent = currTrackObj.transform;
 	}
 
@@ -488,16 +488,16 @@ public class TutTrackBuilder : MonoBehaviour {
 		int rnd = UnityEngine.Random.Range(0, Enemies.instance.automaticBarriers.Count);
 		GameObject tempBlockade = Instantiate(Enemies.instance.automaticBarriers[rnd]) as GameObject;
 		tempBlockade.transform.parent = currTrack.dynamicObjects.transform;
-		int rr = UnityEngine.Random.Range(0, 2);
+		int slot = UnityEngine.Random.Range(0, 2);
 		tempBlockade.transform.position = currTrack.end.position;
 		tempBlockade.transform.rotation = currTrack.end.rotation;
-		tempBlockade.transform.Translate(Vector3.right * carSlotsReversed[rr]);
+		tempBlockade.transform.Translate(Vector3.right * carSlotsReversed[slot]);
 		if (currTrack.type == 0) {
 			tempBlockade.transform.Translate(Vector3.forward * -UnityEngine.Random.Range(2f, 15f));
 		} else {
 			tempBlockade.transform.RotateAround(currTrack.mapPoint.point.position, Vector3.up, -UnityEngine.Random.Range(2f, 15f) * 180f / (3.141f * currTrack.mapPoint.point.localPosition.x));
 		}
-		currTrack.isCarReversed[rr] = true;	
+		currTrack.isCarReversed[slot] = true;	
 	}
 	
 	private void SpawnBlockade() {		
