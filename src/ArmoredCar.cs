@@ -22,7 +22,7 @@ public class ArmoredCar : MonoBehaviour {
 	private Vector3 forceVec;
 	private Vector3 startPos;
 	private Vector3 startRot;
-	private float rand;
+	private float swayFrequency;
 	private float zPos;
 
 	private void Awake()
@@ -43,8 +43,8 @@ public class ArmoredCar : MonoBehaviour {
 		{
 			// Moves 3 units per second, so going from -1 to 1.5 takes about 0.83 seconds.
 			zPos = Mathf.MoveTowards(zPos, canHit ? 1.5f : -1f, 3 * Time.deltaTime);
-			// rand is 0 until GoGoGo runs, so the sine term gives no sway before then.
-			transform.localPosition = startPos + Vector3.forward * zPos + Vector3.right * Mathf.Sin(Time.timeSinceLevelLoad * rand) * 0.15f;
+			// swayFrequency is 0 until GoGoGo runs, so the sine term gives no sway before then.
+			transform.localPosition = startPos + Vector3.forward * zPos + Vector3.right * Mathf.Sin(Time.timeSinceLevelLoad * swayFrequency) * 0.15f;
 		}
 	}
 
@@ -112,12 +112,12 @@ public class ArmoredCar : MonoBehaviour {
 
 	private void GoGoGo()
 	{
-		rand = Random.Range(1.5f, 2);
+		swayFrequency = Random.Range(1.5f, 2);
 	}
 
 	public void OnDisable()
 	{
-		rand = 0;
+		swayFrequency = 0;
 		// Restores the trigger, kinematic state and start pose, so the next enable begins like the
 		// first.
 		collider.isTrigger = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Bird : MonoBehaviour {
 
 	//przechowuje informacje o tym jak ma chodzic ptak
-	private float rand;
+	private float sideSpeed;
 
 
 
@@ -12,13 +12,13 @@ public class Bird : MonoBehaviour {
 		//co czwarty ptak nie powinien sie pojawic
 		gameObject.SetActive(Random.Range(0,4) != 0);
 
-		rand = Random.Range(-2.0f,1.0f);
+		sideSpeed = Random.Range(-2.0f,1.0f);
 	}
 
 	// Update is called once per frame
 	void Update () 
 	{
 		//ruch ptaka w bok
-		transform.Translate(Vector3.right * rand * Time.deltaTime);
+		transform.Translate(Vector3.right * sideSpeed * Time.deltaTime);
 	}
 }

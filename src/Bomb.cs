@@ -17,7 +17,7 @@ public class Bomb : MonoBehaviour {
 	private float timer;
 
 	//Случайное перемещение в бок
-	private float rand;
+	private float sideSpeed;
 
 	private void OnEnable()
 	{
@@ -28,7 +28,7 @@ public class Bomb : MonoBehaviour {
 
 		running = true;
 		timer = 0;
-		rand = 2*(Random.Range(0, 3)-1);
+		sideSpeed = 2*(Random.Range(0, 3)-1);
 	}
 
 
@@ -39,7 +39,7 @@ public class Bomb : MonoBehaviour {
 		if(running)
 		{
 			body.Translate(Vector3.forward * 30 * Time.deltaTime);
-			body.Translate(Vector3.right * rand * Time.deltaTime);
+			body.Translate(Vector3.right * sideSpeed * Time.deltaTime);
 			body.Translate(Vector3.up * (-10 - 10 * timer) * Time.deltaTime);
 
 			if(body.position.y < 0)

@@ -34,7 +34,7 @@ public class BotCar : MonoBehaviour {
 	private float curSpeed;
 	private bool nearMiss = false;
 
-	private float tmpFloat;
+	private float playerDistance;
 
 	private float turning;
 
@@ -147,21 +147,21 @@ public class BotCar : MonoBehaviour {
 		}
 
 		if(Stats.instance.isDead) return;
-		tmpFloat = Vector3.Distance(PlayerInit.instance.transform.position + Vector3.forward * 1.1f, carDeath.transform.position);
+		playerDistance = Vector3.Distance(PlayerInit.instance.transform.position + Vector3.forward * 1.1f, carDeath.transform.position);
 		//Near miss
-		if((!isBig && tmpFloat < 1.65f  && !PickUps.instance.IsNitroActive()) || (isBig && tmpFloat < 2.05f))
+		if((!isBig && playerDistance < 1.65f  && !PickUps.instance.IsNitroActive()) || (isBig && playerDistance < 2.05f))
 		{
 			nearMiss = true;
 		}
-		else if(nearMiss && tmpFloat > 5.5f)
+		else if(nearMiss && playerDistance > 5.5f)
 		{
 			NearMiss();
 		}
 	}
 
-	public void SetPoint(Transform transform)
+	public void SetPoint(Transform newPoint)
 	{
-		point = transform;
+		point = newPoint;
 	}
 
 	void OnTriggerEnter(Collider other)

@@ -46,15 +46,15 @@ public class CoinsCopter : MonoBehaviour {
 	/// <summary>
 	/// Вычисление сколько ждать, пока бомбы упадут и монеты
 	/// </summary>
-	private float bombTimer;
+	private float coinTimer;
 	private float diamondTimer;
 
 
 	//Тут записываем GameObject-ы, чтобы одного раза создать и потом обратно переходить спустя время
-	private GameObject[] bomb;
+	private GameObject[] coins;
 	private GameObject[] diamonds;
 	//Записываем где, должен будет, мы вставлять GameObject
-	private int bombCounter;
+	private int coinCounter;
 	private int diamondCounter;
 
 
@@ -66,7 +66,7 @@ public class CoinsCopter : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		bomb = new GameObject[Mathf.CeilToInt(2.5f/coinDelay)];
+		coins = new GameObject[Mathf.CeilToInt(2.5f/coinDelay)];
 		diamonds = new GameObject[Mathf.CeilToInt(2.5f/diamondDelay)];
 
 		startPos = body.transform.localPosition;
@@ -133,14 +133,14 @@ public class CoinsCopter : MonoBehaviour {
 
 					if(activeTimer > 4 && !Stats.instance.isDead) 
 					{
-						bombTimer += Time.deltaTime;
+						coinTimer += Time.deltaTime;
 						diamondTimer += Time.deltaTime;
 					}
 
 					if(diamondTimer > diamondDelay)
 					{
 						diamondTimer -= diamondDelay;
-						bombTimer = 0;
+						coinTimer = 0;
 
 						//Если для этого выбранного GameObject нету то создать новый, если уже так сумелось что мы возврашаемся к одному и тому же GameObject - просто переместить на нужное место и показать её
 						if(diamonds[diamondCounter] == null)
@@ -157,27 +157,27 @@ public class CoinsCopter : MonoBehaviour {
 						diamondCounter = (diamondCounter + 1) % diamonds.Length;
 					}
 
-					if(bombTimer > coinDelay && diamondTimer < diamondDelay - coinDelay)
+					if(coinTimer > coinDelay && diamondTimer < diamondDelay - coinDelay)
 					{
-						bombTimer -= coinDelay;
+						coinTimer -= coinDelay;
 
 						//Если для этого выбранного GameObject нету то создать новый, если уже так сумелось что мы возврашаемся к одному и тому же GameObject - просто переместить на нужное место и показать её
-						if(bomb[bombCounter] == null)
-							bomb[bombCounter] = Instantiate(Coin, body.transform.position, Quaternion.identity) as GameObject;
+						if(coins[coinCounter] == null)
+							coins[coinCounter] = Instantiate(Coin, body.transform.position, Quaternion.identity) as GameObject;
 						else 
 						{
-							bomb[bombCounter].SetActive(true);
-							bomb[bombCounter].GetComponent<CoinC>().body.gameObject.SetActive(true);
-							bomb[bombCounter].collider.enabled = true;
-							bomb[bombCounter].transform.position = body.transform.position;
+							coins[coinCounter].SetActive(true);
+							coins[coinCounter].GetComponent<CoinC>().body.gameObject.SetActive(true);
+							coins[coinCounter].collider.enabled = true;
+							coins[coinCounter].transform.position = body.transform.position;
 						}
 
-						if(bombCounter % 2 == 1)
-							bomb[bombCounter].GetComponent<CoinC>().rand = 1.9f * (Random.Range(0,3) - 1);
-						else bomb[bombCounter].GetComponent<CoinC>().rand = 0.0f;
+						if(coinCounter % 2 == 1)
+							coins[coinCounter].GetComponent<CoinC>().rand = 1.9f * (Random.Range(0,3) - 1);
+						else coins[coinCounter].GetComponent<CoinC>().rand = 0.0f;
 
 						//Просто переход наверх, так как закольцовано у нас количество GameObject-ов(и индивидуальный код счетчика), то каждый раз доходит до максимума и возврашался обратно, плюс экономит для них память
-						bombCounter = (bombCounter + 1) % bomb.Length;
+						coinCounter = (coinCounter + 1) % coins.Length;
 					}
 
 					//Startujemy event
@@ -199,10 +199,10 @@ public class CoinsCopter : MonoBehaviour {
 	public void Reset()
 	{
 		//Delete all coins and bombs
-		for(int i = 0; i < bomb.Length; i++)
+		for(int i = 0; i < coins.Length; i++)
 		{
-			if(bomb[i] != null)
-				Destroy(bomb[i]);
+			if(coins[i] != null)
+				Destroy(coins[i]);
 		}
 		for(int i = 0; i < diamonds.Length; i++)
 		{
@@ -213,8 +213,8 @@ public class CoinsCopter : MonoBehaviour {
 		//Reset all values
 		timer = 0;
 		activeTimer = 0;
-		bombTimer = 0;
-		bombCounter = 0;
+		coinTimer = 0;
+		coinCounter = 0;
 		started = false;
 		body.transform.localPosition = startPos;
 	}

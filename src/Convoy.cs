@@ -23,7 +23,7 @@ public class Convoy : MonoBehaviour
 	int coinCounter;
 	GameObject[] coins;
 	int bombCounter;
-	GameObject[] bomb;
+	GameObject[] bombs;
 
 	float turnValue;
 
@@ -44,7 +44,7 @@ public class Convoy : MonoBehaviour
 	void Start ()
 	{
 		coins = new GameObject[5];
-		bomb = new GameObject[5];
+		bombs = new GameObject[5];
 		timer = 0;
 	}
 	
@@ -93,14 +93,14 @@ public class Convoy : MonoBehaviour
 				// 1.8 units behind the body from a round-robin pool of five.
 				if (Random.Range(0f, 4f) < 2)
 				{
-					if (bomb[bombCounter] == null)
-						bomb[bombCounter] = Instantiate(Bomb, body.transform.position + Vector3.up - Vector3.forward * 1.8f, Quaternion.identity) as GameObject;
+					if (bombs[bombCounter] == null)
+						bombs[bombCounter] = Instantiate(Bomb, body.transform.position + Vector3.up - Vector3.forward * 1.8f, Quaternion.identity) as GameObject;
 					else
 					{
-						bomb[bombCounter].transform.position = body.transform.position + Vector3.up - Vector3.forward * 1.8f;
-						bomb[bombCounter].SetActive(true);
+						bombs[bombCounter].transform.position = body.transform.position + Vector3.up - Vector3.forward * 1.8f;
+						bombs[bombCounter].SetActive(true);
 					}
-					bombCounter = (bombCounter + 1) % bomb.Length;
+					bombCounter = (bombCounter + 1) % bombs.Length;
 				}
 				else
 				{
@@ -199,10 +199,10 @@ public class Convoy : MonoBehaviour
 			if (coins[i] != null)
 				Destroy(coins[i]);
 		}
-		for (int i = 0; i < bomb.Length; i++)
+		for (int i = 0; i < bombs.Length; i++)
 		{
-			if (bomb[i] != null)
-				Destroy(bomb[i]);
+			if (bombs[i] != null)
+				Destroy(bombs[i]);
 		}
 
 	}

@@ -7,31 +7,31 @@ public class DailyReward : MonoBehaviour
 	public UILabel coinsLabel;
 	public List<GameObject> ticks;
 
-	private int reward;
+	private int rewardDay;
 	private int coins;
 
 	// Use this for initialization
 	void Start () 
 	{
-		reward = PlayerPrefs.GetInt("dailyRewardDays", 0);
-		ticks[reward-1].SetActive(true);
+		rewardDay = PlayerPrefs.GetInt("dailyRewardDays", 0);
+		ticks[rewardDay-1].SetActive(true);
 		
-		if (reward < 4)
+		if (rewardDay < 4)
 		{
-			coins = reward * 500;
+			coins = rewardDay * 500;
 			coinsLabel.text = coins.ToString();
 			rewards[0].SetActive(true);
 			
 			PlayerPrefs.SetInt("coinsTotal", PlayerPrefs.GetInt("coinsTotal", 0) + coins);
 		}
-		else if (reward == 4)
+		else if (rewardDay == 4)
 		{
 			rewards[1].SetActive(true);
 			
 			PlayerPrefs.SetInt("coinsTotal", PlayerPrefs.GetInt("coinsTotal", 0) + 2000);
 			PlayerPrefs.SetInt("revivesTotal", PlayerPrefs.GetInt("revivesTotal", 3) + 1);
 		}
-		else if (reward == 5)
+		else if (rewardDay == 5)
 		{
 			coins = 3000;
 			coinsLabel.text = coins.ToString();
@@ -39,7 +39,7 @@ public class DailyReward : MonoBehaviour
 			
 			PlayerPrefs.SetInt("coinsTotal", PlayerPrefs.GetInt("coinsTotal", 0) + coins);
 		}
-		else if (reward == 6)
+		else if (rewardDay == 6)
 		{
 			coins = 5000;
 			coinsLabel.text = coins.ToString();
@@ -47,7 +47,7 @@ public class DailyReward : MonoBehaviour
 			
 			PlayerPrefs.SetInt("coinsTotal", PlayerPrefs.GetInt("coinsTotal", 0) + coins);
 		}
-		else if (reward > 6)
+		else if (rewardDay > 6)
 		{
 			rewards[2].SetActive(true);
 			

@@ -7,21 +7,21 @@ using UnityEngine;
 public class GateClose : MonoBehaviour 
 {
 	bool started;
-	Vector3 vec;
+	Vector3 angles;
 	float speed;
-	Vector3 rot;
+	Vector3 startRot;
 
 	void Start ()
 	{
 		speed = Random.Range(100f, 120f);
-		rot = vec = transform.localEulerAngles;
+		startRot = angles = transform.localEulerAngles;
 	}
 	void Update ()
 	{
 		if (started)
 		{
-			vec.x = Mathf.MoveTowardsAngle(vec.x, 0, speed * Time.deltaTime);
-			transform.localEulerAngles = vec;
+			angles.x = Mathf.MoveTowardsAngle(angles.x, 0, speed * Time.deltaTime);
+			transform.localEulerAngles = angles;
 		}
 	}
 	void GoGoGo()
@@ -31,6 +31,6 @@ public class GateClose : MonoBehaviour
 	void OnDisable()
 	{
 		started = false;
-		transform.localEulerAngles = rot;
+		transform.localEulerAngles = startRot;
 	}
 }

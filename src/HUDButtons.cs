@@ -60,16 +60,16 @@ public class HUDButtons : MonoBehaviour {
 		if(isTutorial2)
 			selected[0] = 0;
 		
-		UIImageButton p1BC = p1Button.GetComponent<UIImageButton>();
-		UISprite p1BS = p1ButtonGray.GetComponent<UISprite>();
-		UIImageButton p2BC = p2Button.GetComponent<UIImageButton>();
-		UISprite p2BS = p2ButtonGray.GetComponent<UISprite>();
+		UIImageButton p1ImageButton = p1Button.GetComponent<UIImageButton>();
+		UISprite p1GraySprite = p1ButtonGray.GetComponent<UISprite>();
+		UIImageButton p2ImageButton = p2Button.GetComponent<UIImageButton>();
+		UISprite p2GraySprite = p2ButtonGray.GetComponent<UISprite>();
 		
 		if(selected[0] == 0)
 		{
-			p1BC.normalSprite = p1BC.hoverSprite = "power1";
-			p1BC.pressedSprite = "power1_b";
-			p1BS.spriteName = "power1_c";
+			p1ImageButton.normalSprite = p1ImageButton.hoverSprite = "power1";
+			p1ImageButton.pressedSprite = "power1_b";
+			p1GraySprite.spriteName = "power1_c";
 			p1Sprite.spriteName = "power1";
 			
 			amount[0] = PickUps.instance.nitroAmount;
@@ -80,9 +80,9 @@ public class HUDButtons : MonoBehaviour {
 		}
 		else if(selected[0] == 1)
 		{
-			p1BC.normalSprite = p1BC.hoverSprite = "power3";
-			p1BC.pressedSprite = "power3_b";
-			p1BS.spriteName = "power3_c";
+			p1ImageButton.normalSprite = p1ImageButton.hoverSprite = "power3";
+			p1ImageButton.pressedSprite = "power3_b";
+			p1GraySprite.spriteName = "power3_c";
 			p1Sprite.spriteName = "power3";
 			
 			amount[0] = PickUps.instance.slowmoAmount;
@@ -93,9 +93,9 @@ public class HUDButtons : MonoBehaviour {
 		
 		if(selected[1] == 0)
 		{
-			p2BC.normalSprite = p2BC.hoverSprite = "power1";
-			p2BC.pressedSprite = "power1_b";
-			p2BS.spriteName = "power1_c";
+			p2ImageButton.normalSprite = p2ImageButton.hoverSprite = "power1";
+			p2ImageButton.pressedSprite = "power1_b";
+			p2GraySprite.spriteName = "power1_c";
 			p2Sprite.spriteName = "power1";
 			
 			amount[1] = PickUps.instance.nitroAmount;
@@ -105,9 +105,9 @@ public class HUDButtons : MonoBehaviour {
 		}
 		else if(selected[1] == 1)
 		{
-			p2BC.normalSprite = p2BC.hoverSprite = "power3";
-			p2BC.pressedSprite = "power3_b";
-			p2BS.spriteName = "power3_c";
+			p2ImageButton.normalSprite = p2ImageButton.hoverSprite = "power3";
+			p2ImageButton.pressedSprite = "power3_b";
+			p2GraySprite.spriteName = "power3_c";
 			p2Sprite.spriteName = "power3";
 			
 			amount[1] = PickUps.instance.slowmoAmount;

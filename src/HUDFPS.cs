@@ -24,7 +24,7 @@ public class HUDFPS : MonoBehaviour
 
 	private int fps;
 
-	private string format;
+	private string statsText;
 
 	private Process currentProcess;
 
@@ -68,8 +68,8 @@ public class HUDFPS : MonoBehaviour
 			if (guiText)
 			{
 				memory = (int)(currentProcess.WorkingSet64 * 1e-006f);
-				format = string.Format("(Curr:{0} Min:{4} Max:{5} Av:{6}) FPS, {1}MB, {2}MB, {3}MB", new object[] { fps, SystemInfo.graphicsMemorySize, SystemInfo.systemMemorySize, memory, minFPS, maxFPS, avFPS });
-				guiText.text = format;
+				statsText = string.Format("(Curr:{0} Min:{4} Max:{5} Av:{6}) FPS, {1}MB, {2}MB, {3}MB", new object[] { fps, SystemInfo.graphicsMemorySize, SystemInfo.systemMemorySize, memory, minFPS, maxFPS, avFPS });
+				guiText.text = statsText;
 			}
 			timeleft = updateInterval;
 			accum = 0f;

@@ -101,12 +101,12 @@ public static class LanguagePack {
 	}
 	
 	private static void DeserializeLanguagePack(BinaryReader dis, int selectedLanguage) {
-		int length = LanguagePack.ReverseInt(dis.ReadInt32());
+		int numStringIDs = LanguagePack.ReverseInt(dis.ReadInt32());
 		
-		Debug.Log("Number of stringIDs = " + length);
+		Debug.Log("Number of stringIDs = " + numStringIDs);
 		Debug.Log("Deserializing IDs");
 		List<string> stringIDs = new List<string>();
-		for (int i = 0; i < length; i++) {
+		for (int i = 0; i < numStringIDs; i++) {
 			
 			dis.ReadInt32();
 		
@@ -126,7 +126,7 @@ public static class LanguagePack {
 			int languageByteSize =  LanguagePack.ReverseInt(dis.ReadInt32());
 			dis.ReadBytes(languageByteSize*2);
 			
-			for (int j = 0; j < length; j++) {
+			for (int j = 0; j < numStringIDs; j++) {
 				if (selectedLanguage == i) {
 					string oneString = DeSerializeString2(dis);
 					Debug.Log("Translated string: " + oneString);

@@ -29,8 +29,8 @@ public class Loading : MonoBehaviour
         int id = LanguageID();
 
         // Build the language pack for the translator to use
-        TextAsset stream = (TextAsset)Resources.Load("gameTexts");
-		LanguagePack.Create(new MemoryStream(stream.bytes), id);
+        TextAsset textsAsset = (TextAsset)Resources.Load("gameTexts");
+		LanguagePack.Create(new MemoryStream(textsAsset.bytes), id);
 
 		loadingLabel.text = LanguagePack.GetTranslatedString("TID_LOADING");
 
@@ -63,17 +63,17 @@ public class Loading : MonoBehaviour
     public static int LanguageID()
     {
         int id = 0;
-        string SystemLanguageString = Application.systemLanguage.ToString();
+        string languageName = Application.systemLanguage.ToString();
 
-		if(SystemLanguageString == "German") 
+		if(languageName == "German") 
 			id = 1;
-        else if(SystemLanguageString == "French")
+        else if(languageName == "French")
             id = 2;
-        else if(SystemLanguageString == "Italian")
+        else if(languageName == "Italian")
             id = 3;
-        else if(SystemLanguageString == "Spanish")
+        else if(languageName == "Spanish")
             id = 4;
-        else if(SystemLanguageString == "Portuguese")
+        else if(languageName == "Portuguese")
             id = 5;
         else
             id = 0;
@@ -110,13 +110,13 @@ public class Loading : MonoBehaviour
         
 		if(doc != null && doc.SelectSingleNode("News") != null)
         {
-            XmlNode actualData = doc.SelectSingleNode("News");
+            XmlNode newsNode = doc.SelectSingleNode("News");
 
-            if(actualData["Header"] != null)
-                LanguagePack.newsHeader = actualData["Header"].InnerText;
+            if(newsNode["Header"] != null)
+                LanguagePack.newsHeader = newsNode["Header"].InnerText;
 
-            if(actualData["Text"] != null)
-                LanguagePack.news = actualData["Text"].InnerText;
+            if(newsNode["Text"] != null)
+                LanguagePack.news = newsNode["Text"].InnerText;
 		}
 	}
 

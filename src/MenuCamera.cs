@@ -26,15 +26,15 @@ public class MenuCamera : MonoBehaviour
 		}
 	}
 	
-	public void SetTarget(Transform position)
+	public void SetTarget(Transform point)
 	{
-		target = position;
+		target = point;
 	}
 	
-	public void SetTargetNow(Transform position)
+	public void SetTargetNow(Transform point)
 	{
 		fadeSprite.alpha = 1;
-		target = position;
+		target = point;
 		transform.position = target.position;
 		transform.rotation = target.rotation;
 	}

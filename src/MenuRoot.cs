@@ -72,10 +72,10 @@ public class MenuRoot : MonoBehaviour {
 		NGUITools.SetActive(TopPanel, false);
 		NGUITools.SetActive(LoadingPanel, true);
 		mainPanel.Refresh();
-		int id = PlayerPrefs.GetInt("scenarioID", 0) % 2;
-		if(id == 0) Invoke("LoadGameplay1", 3f);
-		else if(id == 1) Invoke("LoadGameplay2", 3f);
-		PlayerPrefs.SetInt("scenarioID", id + 1);
+		int scenarioID = PlayerPrefs.GetInt("scenarioID", 0) % 2;
+		if(scenarioID == 0) Invoke("LoadGameplay1", 3f);
+		else if(scenarioID == 1) Invoke("LoadGameplay2", 3f);
+		PlayerPrefs.SetInt("scenarioID", scenarioID + 1);
 		if(PlatformSettings.billing == PlatformSettings.BillingSystem.PlayPhone) PlayPhone.Plugin.HideIcon();
 	}
 	

@@ -82,10 +82,10 @@ public class Missions : MonoBehaviour {
 	void Yes() {
 		int temp = PlayerPrefs.GetInt("coinsTotal", 0);
 		PlayerPrefs.SetInt("coinsTotal", temp - skipCost);
-		Dictionary<string, string> list = new Dictionary<string, string>();
-		list.Add("Mission", MissionManager.instance.currentMissions[missionID].ToString());
-		list.Add("Rank", PlayerPrefs.GetInt("rankTotal", 1).ToString());
-		FlurryAndroid.logEvent("SkipMission", list);
+		Dictionary<string, string> flurryParams = new Dictionary<string, string>();
+		flurryParams.Add("Mission", MissionManager.instance.currentMissions[missionID].ToString());
+		flurryParams.Add("Rank", PlayerPrefs.GetInt("rankTotal", 1).ToString());
+		FlurryAndroid.logEvent("SkipMission", flurryParams);
 		if(MissionManager.instance.CompleteMission(missionID)) {
 			temp = PlayerPrefs.GetInt("coinsTotal", 0);
 			PlayerPrefs.SetInt("coinsTotal", temp + reward);

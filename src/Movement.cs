@@ -72,9 +72,9 @@ public class Movement : MonoBehaviour {
         wheelsB.Rotate(Vector3.right, 50f * speed * Time.deltaTime);
     }
 
-    public void SetPoint(Transform transform)
+    public void SetPoint(Transform newPoint)
     {
 
-        point = transform;
+        point = newPoint;
     }
 }

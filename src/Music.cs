@@ -6,7 +6,7 @@ public class Music : MonoBehaviour {
     public static Music instance;
 
     public List<AudioClip> clips;
-    private float musicVal;
+    private float musicVolume;
 
     void Awake()
     {
@@ -38,16 +38,16 @@ public class Music : MonoBehaviour {
         {
             audio.volume = Mathf.MoveTowards(audio.volume, 0.4f, 0.6f * Time.deltaTime);
         }
-        else if (SpecialsManager.instance != null && !SpecialsManager.instance.IsSpecialRunning() && this.audio.volume < this.musicVal)
+        else if (SpecialsManager.instance != null && !SpecialsManager.instance.IsSpecialRunning() && this.audio.volume < this.musicVolume)
         {
-            this.audio.volume = Mathf.MoveTowards(audio.volume, this.musicVal, 0.6f * Time.deltaTime);
+            this.audio.volume = Mathf.MoveTowards(audio.volume, this.musicVolume, 0.6f * Time.deltaTime);
         }
     }
 
     public void SetVolume(float val)
     {
 
-        this.musicVal = this.audio.volume = val;
+        this.musicVolume = this.audio.volume = val;
     }
 
     public void Pause()

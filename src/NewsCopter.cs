@@ -6,7 +6,7 @@ public class NewsCopter : MonoBehaviour {
     public GameObject body;
 
     bool started;
-    Vector3 tmpVec;
+    Vector3 bodyAngles;
     Vector3 startPos;
 
     Vector3 targetPos = new Vector3(0f, 8f, 30f);
@@ -53,9 +53,9 @@ public class NewsCopter : MonoBehaviour {
             {
 
                 body.transform.localPosition = Vector3.MoveTowards(body.transform.localPosition, startPos, Time.deltaTime * 15f);
-                tmpVec = body.transform.localEulerAngles;
-                tmpVec.y = Mathf.MoveTowardsAngle(tmpVec.y, -180f, Time.deltaTime * 20f);
-                body.transform.localEulerAngles = tmpVec;
+                bodyAngles = body.transform.localEulerAngles;
+                bodyAngles.y = Mathf.MoveTowardsAngle(bodyAngles.y, -180f, Time.deltaTime * 20f);
+                body.transform.localEulerAngles = bodyAngles;
 
                 if (body.transform.localPosition == startPos)
                 {
@@ -72,9 +72,9 @@ public class NewsCopter : MonoBehaviour {
             {
 
                 body.transform.localPosition = Vector3.MoveTowards(body.transform.localPosition, targetPos, Time.deltaTime * 2f);
-                tmpVec = body.transform.localEulerAngles;
-                tmpVec.y = Mathf.MoveTowardsAngle(tmpVec.y, -45f - 3 * activeTimer, Time.deltaTime * 6);
-                body.transform.localEulerAngles = tmpVec;
+                bodyAngles = body.transform.localEulerAngles;
+                bodyAngles.y = Mathf.MoveTowardsAngle(bodyAngles.y, -45f - 3 * activeTimer, Time.deltaTime * 6);
+                body.transform.localEulerAngles = bodyAngles;
 
                 if (body.transform.localPosition == targetPos)
                 {

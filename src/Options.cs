@@ -15,9 +15,9 @@ public class Options : MonoBehaviour {
 	
 	void OnEnable() {
 		RestoreButton.SetActive(false);
-		Vector3 temp = ResetButton.transform.localPosition;
-		temp.x = 0f;
-		ResetButton.transform.localPosition = temp;
+		Vector3 resetPos = ResetButton.transform.localPosition;
+		resetPos.x = 0f;
+		ResetButton.transform.localPosition = resetPos;
 		
 		MusicSlider.sliderValue = PlayerPrefs.GetFloat("MusicVolume", 1f);
 		SoundSlider.sliderValue = PlayerPrefs.GetFloat("SoundVolume", 1f);

@@ -22,10 +22,10 @@ public class ParticleIgnoreTimescale : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Time.realtimeSinceStartup - (float)lastTime;
+		float elapsed = Time.realtimeSinceStartup - (float)lastTime;
 		if (!particle.isStopped)
 		{
-			particle.Simulate(num, true, false);
+			particle.Simulate(elapsed, true, false);
 		}
 		lastTime = Time.realtimeSinceStartup;
 	}

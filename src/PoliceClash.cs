@@ -7,7 +7,7 @@ public class PoliceClash : MonoBehaviour {
 	public bool canHitLeft, canHitRight;
 	public ArmoredCar carLeft, carRight;
 	float timer;
-	int state, rand;
+	int state, hitSide;
 	float speed;
 	
 	void Awake () {
@@ -19,7 +19,7 @@ public class PoliceClash : MonoBehaviour {
 		carRight.canHit = false;
 		carLeft.gameObject.SetActive (false);
 		carRight.gameObject.SetActive (false);
-		rand = Random.Range (0, 2);
+		hitSide = Random.Range (0, 2);
 	}
 	
 	// Update is called once per frame
@@ -36,11 +36,11 @@ public class PoliceClash : MonoBehaviour {
 		} else if (state == 2) {
 			timer += Time.deltaTime;
 			if (timer > 2) {
-				rand = Random.Range (0,2);
+				hitSide = Random.Range (0,2);
 				timer = 0;
 			}
 			if (timer > 0.9f) {
-				if (rand == 0) {
+				if (hitSide == 0) {
 					carLeft.canHit = true;
 					carRight.canHit = false;
 				} else {
@@ -98,7 +98,7 @@ public class PoliceClash : MonoBehaviour {
 		SpecialsManager.instance.arrowR.SetActive (false);
 		carLeft.gameObject.SetActive (false);
 		carRight.gameObject.SetActive (false);
-		rand = Random.Range (0,2);
+		hitSide = Random.Range (0,2);
 		transform.rotation = Quaternion.identity;
 	}
 	

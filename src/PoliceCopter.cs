@@ -15,7 +15,7 @@ public class PoliceCopter : MonoBehaviour {
 	public float timer;
 	public float activeTimer;
 	float bombTimer;
-	GameObject[] bomb = new GameObject[3];
+	GameObject[] bombs = new GameObject[3];
 	int bombCounter;
 	
 	void Awake() {
@@ -68,11 +68,11 @@ public class PoliceCopter : MonoBehaviour {
 					}
 					if (bombTimer > 1) {
 						bombTimer = 0;
-						if (bomb[bombCounter] == null) {
-							bomb[bombCounter] = (Instantiate (Bomb, body.transform.position, Quaternion.identity) as GameObject);
+						if (bombs[bombCounter] == null) {
+							bombs[bombCounter] = (Instantiate (Bomb, body.transform.position, Quaternion.identity) as GameObject);
 						} else {
-							bomb[bombCounter].transform.position = body.transform.position;
-							bomb[bombCounter].SetActive (true);
+							bombs[bombCounter].transform.position = body.transform.position;
+							bombs[bombCounter].SetActive (true);
 						}
 						bombCounter = (bombCounter + 1) % 3;
 					}
@@ -88,9 +88,9 @@ public class PoliceCopter : MonoBehaviour {
 	}
 	
 	public void Reset () {
-		for (int i = 0; i < bomb.Length; i ++) {
-			if (bomb[i] != null) {
-				Destroy (bomb[i]);
+		for (int i = 0; i < bombs.Length; i ++) {
+			if (bombs[i] != null) {
+				Destroy (bombs[i]);
 			}
 		}
 		timer = 0;

@@ -105,30 +105,30 @@ public class PowerSelect : MonoBehaviour {
 	
 	}
 	
-	void PutInSlot (int i) {
+	void PutInSlot (int power) {
 	
 		// Show tip info
-		infoText.text = LanguagePack.GetTranslatedString("TID_BOOST_DESC_" + (i - 1));
+		infoText.text = LanguagePack.GetTranslatedString("TID_BOOST_DESC_" + (power - 1));
 		textTimer = 5f;
 		for (int j = 0; j < textArrow.Count; j ++) {
 			
-			textArrow[j].SetActive(j == i - 1);
+			textArrow[j].SetActive(j == power - 1);
 			
 		}
 		
 		// Desselect item
-		if (selected[0] == i)
+		if (selected[0] == power)
 			Slot1();
-		else if (selected[1] == i)
+		else if (selected[1] == power)
 			Slot2();
 		
 		// Try to put
-		else if (PlayerPrefs.GetInt("power" + i + "Amount", 0) > 0) {
+		else if (PlayerPrefs.GetInt("power" + power + "Amount", 0) > 0) {
 		
 			if (selected[0] == -1)
-				selected[0] = i;
+				selected[0] = power;
 			else if (slotUnlocked && selected[1] == -1)
-				selected[1] = i;
+				selected[1] = power;
 			
 			RefreshButtons();
 			

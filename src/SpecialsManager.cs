@@ -293,11 +293,11 @@ public class SpecialsManager : MonoBehaviour
 	public void SpawnTrack()
 	{
 		tracksCounter ++;
-		int j;
+		int pattern;
 		
 		if(specialRunning == 2)
 		{
-			j = Random.Range(0,2);
+			pattern = Random.Range(0,2);
 			
 			if(tracksCounter%2 == 0)
 			{
@@ -306,13 +306,13 @@ public class SpecialsManager : MonoBehaviour
 			}
 			else
 			{
-				if(j == 0)
+				if(pattern == 0)
 				{
 					TrackBuilder.instance.SpawnRoadWallShort(3);
 					TrackBuilder.instance.SpawnRoadWallShort(5);
 					TrackBuilder.instance.SpawnRoadWallShort(0);
 				}
-				if(j == 1)
+				if(pattern == 1)
 				{
 					if(Random.Range(0,2)==0)
 					{
@@ -355,7 +355,7 @@ public class SpecialsManager : MonoBehaviour
 		}
 		else if(specialRunning == 4)
 		{
-			j = Random.Range(0,2);
+			pattern = Random.Range(0,2);
 			
 			if(tracksCounter%2 == 0)
 			{
@@ -364,12 +364,12 @@ public class SpecialsManager : MonoBehaviour
 			}
 			else
 			{
-				if(j == 0)
+				if(pattern == 0)
 				{
 					TrackBuilder.instance.SpawnOil(7f,25f,false);
 					TrackBuilder.instance.SpawnOil(-3f,25f,false);
 				}
-				if(j == 1)
+				if(pattern == 1)
 				{
 					if(Random.Range(0,2)==0)
 					{

@@ -9,7 +9,7 @@ public class SpriteBlink : MonoBehaviour
 
 	public float offset;
 
-	private float timer;
+	private float phase;
 
 	private UISprite sprite;
 
@@ -21,7 +21,7 @@ public class SpriteBlink : MonoBehaviour
 	private void Update()
 	{
 		// A full pulse lasts 2/rate seconds, and offset shifts its phase.
-		timer = rate * Time.realtimeSinceStartup + offset;
-		sprite.alpha = 0.5f + 0.5f * Mathf.Cos(timer * 3.1415f);
+		phase = rate * Time.realtimeSinceStartup + offset;
+		sprite.alpha = 0.5f + 0.5f * Mathf.Cos(phase * 3.1415f);
 	}
 }
